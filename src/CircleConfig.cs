@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// One hoop entry from the circle config file.
+/// </summary>
+public class CircleConfig  {
+
+    public int circleId;
+    public int posX;
+    public int posY;
+    public double circleAngle;
+    public bool isMoveUp;
+    public double circleDiameter;
+}
