@@ -1,0 +1,62 @@
+// Stand-in for the Google Mobile Ads plug-in: an interstitial loads at once; Show opens and closes it.
+using System;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public class InterstitialAd
+    {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        readonly string adUnitId;
+        bool loaded;
+
+        public InterstitialAd(string adUnitId)
+        {
+            this.adUnitId = adUnitId;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            Debug.Log("InterstitialAd.LoadAd " + adUnitId);
+            loaded = true;
+            if (OnAdLoaded != null)
+            {
+                OnAdLoaded(this, EventArgs.Empty);
+            }
+        }
+
+        public bool IsLoaded()
+        {
+            return loaded;
+        }
+
+        public void Show()
+        {
+            if (!loaded)
+            {
+                return;
+            }
+            Debug.Log("InterstitialAd.Show " + adUnitId);
+            loaded = false;
+            if (OnAdOpening != null)
+            {
+                OnAdOpening(this, EventArgs.Empty);
+            }
+            if (OnAdClosed != null)
+            {
+                OnAdClosed(this, EventArgs.Empty);
+            }
+        }
+
+        public void Destroy()
+        {
+            Debug.Log("InterstitialAd.Destroy " + adUnitId);
+            loaded = false;
+        }
+    }
+}
