@@ -414,6 +414,10 @@ namespace UnityEngine
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
+            if (p != null && p == parentT)
+            {
+                return;
+            }
             var world = position;
             bool was = go.activeInHierarchy;
             Detach();
