@@ -15,7 +15,7 @@ public sealed class AppConfig
     {
         // Service address used for the socket connection; IsTestMode picks between the test and
         // live hosts.
-        get { return IsTestMode ? "ws://test.server.example" : "http://multi.server.example"; }
+        get { return System.Environment.GetEnvironmentVariable("APPCONFIG_URI") ?? (IsTestMode ? "ws://test.server.example" : "http://multi.server.example"); }
     }
 
     public static string appKey
@@ -41,7 +41,7 @@ public sealed class AppConfig
         // Base address for HTTP downloads; it also follows IsTestMode.
         get
         {
-            return IsTestMode ? "https://test2.server.example" : "https://gapi.server.example";
+            return System.Environment.GetEnvironmentVariable("APPCONFIG_WEBURL_HEAD") ?? (IsTestMode ? "https://test2.server.example" : "https://gapi.server.example");
         }
     }
 

@@ -9,11 +9,11 @@ public class AudioData
         click,
         newRecord,
         gameover,
-        pass,
-        plus2,
-        plus3,
-        plus4,
-        plus7
+        combo1,
+        combo2,
+        combo3,
+        combo4,
+        combo5
     }
     /// <summary>
     /// Built lazily on first access and then kept for the whole app.
@@ -44,11 +44,11 @@ public class AudioData
                                                                                             allAudioClip[AudioName.click] = tempAllClip.Find(o => o.name == "flap");
                                                                                             allAudioClip[AudioName.newRecord] = tempAllClip.Find(o => o.name == "newBestScore");
                                                                                             allAudioClip[AudioName.gameover] = tempAllClip.Find(o => o.name == "wrong");
-                                                                                            allAudioClip[AudioName.pass] = tempAllClip.Find(o => o.name == "pass");
-                                                                                            allAudioClip[AudioName.plus2] = tempAllClip.Find(o => o.name == "x2");
-                                                                                            allAudioClip[AudioName.plus3] = tempAllClip.Find(o => o.name == "x3");
-                                                                                            allAudioClip[AudioName.plus4] = tempAllClip.Find(o => o.name == "x4");
-                                                                                            allAudioClip[AudioName.plus7] = tempAllClip.Find(o => o.name == "BuildUp_Explosion_07");
+                                                                                            allAudioClip[AudioName.combo1] = tempAllClip.Find(o => o.name == "pass");
+                                                                                            allAudioClip[AudioName.combo2] = tempAllClip.Find(o => o.name == "x2");
+                                                                                            allAudioClip[AudioName.combo3] = tempAllClip.Find(o => o.name == "x3");
+                                                                                            allAudioClip[AudioName.combo4] = tempAllClip.Find(o => o.name == "x4");
+                                                                                            allAudioClip[AudioName.combo5] = tempAllClip.Find(o => o.name == "BuildUp_Explosion_07");
                                                                                         }
     }
 

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 /// </summary>
 public class BaskBallNetMessage : INetworkIOMessageListener
 {
+    public static BaskBallNetMessage Instance { get { return Singleton<BaskBallNetMessage>.Instance; } }
 
     public Action<string> ConnectRespAct { get; set; }
     public Action<string> RegisterRespAct { get; set; }
@@ -172,6 +173,10 @@ public class BaskBallNetMessage : INetworkIOMessageListener
                         // Callbacks without a null check throw if unset; the catch below logs the
                         // error.
                         ConnectRespAct(msgContent);
+                        break;
+                    case "disconnect":
+                        BasketBallGame.instance.IsCon = false;
+                        BreakLinePanelAct();
                         break;
                     case "register":
                         RegisterRespAct(msgContent);

@@ -135,6 +135,7 @@ public class BasketBallGame : MonoBehaviour {
         // Subscribed only after Init so connect callbacks cannot fire before the network layer
         // exists.
         Singleton<BaskBallNetMessage>.Instance.ConnectRespAct += NetworkRespConn;
+        Singleton<BaskBallNetMessage>.Instance.BreakLinePanelAct += BreakLinePanelEvent;
         Gaming2DActiveTrue = ((Action)transform.Find("Gaming2D").GetComponent<Gaming2D>().OnEnter);
         Gaming2DActiveFalse = ((Action)transform.Find("Gaming2D").GetComponent<Gaming2D>().OnPush);
         Init();
@@ -233,7 +234,7 @@ public class BasketBallGame : MonoBehaviour {
             Singleton<BaskBallNetMessage>.Instance.SendMsg("login", JsonHelper.Serialize(new Request_Login { userId = MyData.Self.UserId, token = MyData.Self.Token }));
         }
         if (!isClickBack) {
-            yield return new WaitUntil(() => IsCon || isLogin);
+            yield return new WaitUntil(() => IsCon && !isBreakLine);
             // act is skipped if the line dropped again during the wait.
             if (act != null && !isBreakLine) {
                 act();
@@ -250,6 +251,7 @@ public class BasketBallGame : MonoBehaviour {
     public void Init() {
         ISScoreUnits = true;
         ScoreUnits = 1;
+        LeveModeGamingData.hollowCount = 0;
         IsSelfOver = false;
         IsEnemyCanMove = false;
         // Enemy ids are restarted from 1000 each round.

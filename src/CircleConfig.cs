@@ -8,7 +8,7 @@ public class CircleConfig  {
     public int circleId;
     public int posX;
     public int posY;
-    public double circleAngle;
+    public float circleAngle;
     public bool isMoveUp;
-    public double circleDiameter;
+    public float circleDiameter;
 }

@@ -6,6 +6,7 @@ using System;
 /// Tracks which context opened each view, both by view name and by view component.
 /// </summary>
 public class ContextManager  {
+    public static ContextManager Instance { get { return Singleton<ContextManager>.Instance; } }
 
     public Dictionary<string, BaseContext> allUIDic= new Dictionary<string, BaseContext>();
     public Dictionary<BaseView, BaseContext> allBaseCon= new Dictionary<BaseView, BaseContext>();

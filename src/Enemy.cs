@@ -39,6 +39,7 @@ public class Enemy : MonoBehaviour, IBeHit
         ColliderActive(false);
 
         beHitCircle.gameObject.SetActive(true);
+        if (creatStarAct != null) creatStarAct();
 
         // ISScoreUnits is false on the first score of a chain, so the combo restarts at 1;
         // otherwise it grows by 1 per hoop.

@@ -22,8 +22,6 @@ public class GameRoot : MonoBehaviour, ISystemInteractorMessageHandler
     #region 脚本生命周期
     void Awake()
     {
-        // Registers again in Start. Whether a duplicate registration delivers messages twice
-        // depends on SystemInteractor.
         SystemInteractor.Inst.AddListener(this);
         Application.targetFrameRate = 60;
     }
@@ -31,8 +29,6 @@ public class GameRoot : MonoBehaviour, ISystemInteractorMessageHandler
     // Use this for initialization
     void Start()
     {
-        SystemInteractor.Inst.AddListener(this);
-
         SystemInteractor.Inst.Send(new InteractionData
         {
             Type = InteractionType.Request_Initialize,

@@ -11,6 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Player
 {
+    public static class ePlayerStatus { public const int Ready = 1; }
     #region Paramenter
     /// <summary>
     /// 玩家名
@@ -132,7 +133,7 @@ public class PlayerHelper
     /// <param name="headUrl"></param>
     /// <param name="callback"></param>
     /// <param name="inputObj"></param>
-    public static void GetHead(string headUrl, UnityAction<Sprite, object> callback, object inputObj)
+    public static void GetHead(string headUrl, UnityAction<Sprite, object> callback, object inputObj = null)
     {
         if (!string.IsNullOrEmpty(headUrl))
         {

@@ -65,10 +65,9 @@ public class RoomPanelView : BaseView
                     for (int i = 0; i < BasketBallGame.instance.MyData.Other.Count; i++)
                     {
                         data.Other[i].Status = 3;
-                        // Other players take sprites from index 1 (Self holds 0), but borders here
-                        // start at index 0, unlike UpdateMsg and Init, which use index i + 1.
+                        // Other players take sprites and borders from index 1 (Self holds 0).
                         data.Other[i].myPlayerImage = allPlayerImage[i + 1];
-                        data.Other[i].border = allBorder[i];
+                        data.Other[i].border = allBorder[i + 1];
                     }
                 }
                 break;

@@ -102,7 +102,7 @@ public class SharePanelView : BaseView
             // runs.
             BasketBallGame.instance.MyData.Init();
             BasketBallGame.instance.MyData.IsHomeOwner = false;
-            BasketBallGame.instance.MyData.Other = new System.Collections.Generic.List<Data.Player>();
+            BasketBallGame.instance.MyData.Other = new System.Collections.Generic.List<Player>();
             baseViewAct();
             // Cleared so a second leave response cannot run the same action again.
             baseViewAct = null;

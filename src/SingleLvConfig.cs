@@ -1,19 +1,19 @@
 /// <summary>
-/// Level settings from the level config file; the numbers are doubles as parsed from JSON.
+/// Level settings from the level config file.
 /// </summary>
 public class SingleLvConfig
 {
     public int lv;                     //等级
 
-    public double deathLineUp;         //死亡线
+    public float deathLineUp;          //死亡线
 
-    public double deathLineDown;       //死亡线
+    public float deathLineDown;        //死亡线
 
-    public double gravityValue;        //重力
+    public float gravityValue;         //重力
 
-    public double ballForce;           //弹力
+    public float ballForce;            //弹力
 
-    public double horizontalSpeed;     //小球水平移动速度
+    public float horizontalSpeed;      //小球水平移动速度
 
     public bool isUnLocking;           //是否解锁
 

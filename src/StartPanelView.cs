@@ -151,7 +151,7 @@ public class StartPanelView : BaseView
             BasketBallGame.instance.MyData.IsHomeOwner = true;
             // The creator is marked Ready straight away; the switch to the room screen comes from
             // the change-panel message.
-            BasketBallGame.instance.MyData.Self.Status = Data.Player.ePlayerStatus.Ready;
+            BasketBallGame.instance.MyData.Self.Status = Player.ePlayerStatus.Ready;
 
             Debug.Log(BasketBallGame.instance.MyData.Self.RoomId);
             Debug.Log(roomCreateResult.roomId);
@@ -207,7 +207,7 @@ public class StartPanelView : BaseView
         // The server's change-panel message, not the create or join response, moves this screen to
         // the room panel.
         Singleton<ContextManager>.Instance.UIActive(Singleton<ContextManager>.Instance.GetBaseContext(this), false, new BaseContext(UIType.RoomPanel));
-        BasketBallGame.instance.MyData.Self.Status = Data.Player.ePlayerStatus.Ready;
+        BasketBallGame.instance.MyData.Self.Status = Player.ePlayerStatus.Ready;
     }
     //协程方法
     IEnumerator TipsPanel(string str)

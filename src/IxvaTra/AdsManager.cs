@@ -157,8 +157,6 @@ namespace IxvaTra {
             GoogleAdsHelper.OnFailed.RemoveListener(OnInterstitial);
             GoogleAdsHelper.OnFinished.RemoveListener(OnInterstitial);
             GoogleAdsHelper.OnSkipped.RemoveListener(OnInterstitial);
-            
-            GoogleAdsHelper.HideInterstitial();
         }
         
         public static bool InterstitialHasReady() {

@@ -60,7 +60,7 @@ namespace IxvaTra
 
 		void Awake()
 		{
-            Interactor = new AndroidInteractor();
+            Interactor = Application.platform == RuntimePlatform.IPhonePlayer ? (ISystemInteractor)new IOSInteractor() : new AndroidInteractor();
 
             DontDestroyOnLoad(gameObject);
 		}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SocketIOClient;
 using System.Collections.Generic;
 using ADT;
 using LitJson;

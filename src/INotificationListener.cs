@@ -1,0 +1,4 @@
+public interface INotificationListener
+{
+    void Handle(NotificationData data);
+}

@@ -1,0 +1,5 @@
+public enum ShareType
+{
+    Invited,
+    Score,
+}
