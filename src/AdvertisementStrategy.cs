@@ -61,11 +61,17 @@ public class AdvertisementStrategy : IAndroidReceive
         }
     }
 
-    public void Set(int _dieCount, Action dieCountNormalize)
+    public void Set(int _dieCount, Action _dieCountNormalize)
     {
+        if (isInterFaceAddList == false)
+        {
+            UnityRecive.AllAndroidReceive.Add(this);
+            isInterFaceAddList = true;
+        }
         // This overload never offers a revive, so the later ad callbacks only reset the death
         // count.
         isCanPlayResurgenceAdvertisement = false;
+        dieCountNormalize = _dieCountNormalize;
         if (_dieCount < 3)
         {
             return;
@@ -160,7 +166,8 @@ public class AdvertisementStrategy : IAndroidReceive
                 // tried.
                 dieCountNormalize();
 
-                PlayResurgenceAdvertisement();
+                if (isCanPlayResurgenceAdvertisement)
+                    PlayResurgenceAdvertisement();
 
                 break;
             case "ShortVideoResp":
@@ -169,7 +176,8 @@ public class AdvertisementStrategy : IAndroidReceive
 
                 dieCountNormalize();
 
-                PlayResurgenceAdvertisement();
+                if (isCanPlayResurgenceAdvertisement)
+                    PlayResurgenceAdvertisement();
                 break;
 
             case "LongVideoResp":
