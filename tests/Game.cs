@@ -103,7 +103,10 @@ public sealed class Game : IDisposable
                     {
                         return Cut(text.ToString(), path);
                     }
-                    text.AppendLine(output[read]);
+                    if (output[read] != "# show " + mark)
+                    {
+                        text.AppendLine(output[read]);
+                    }
                 }
             }
             Thread.Sleep(20);
@@ -117,7 +120,7 @@ public sealed class Game : IDisposable
         {
             output.Clear();
         }
-        var at = text.LastIndexOf("# show " + path);
+        var at = text.LastIndexOf(("# show " + path).TrimEnd() + Environment.NewLine);
         return at < 0 ? text : text.Substring(at);
     }
 
