@@ -126,6 +126,7 @@ public class GamingPanelView : BaseView
         BaskBallNetMessage.Instance.BeTick -= BeTick;
         PlayerBall.CleanShotEvent -= CleanShotEvent;
         BasketBallGame.instance.ShareResponAct -= ShareResponAct;
+        BaskBallNetMessage.Instance.ChangePanelRespAct -= NetworkRespChangePanel;
 
         OnDis();
 
@@ -804,6 +805,7 @@ public class GamingPanelView : BaseView
     {
         ContextManager.Instance.UIActive(new BaseContext(UIType.SharePanel), () =>
         {
+            BaskBallNetMessage.Instance.ChangePanelRespAct += NetworkRespChangePanel;
             BaskBallNetMessage.Instance.SendMsg("join", IxvaTra.JsonHelper.Serialize(new Request_JoinRoom()
             {
                 roomId = obj,
@@ -814,6 +816,11 @@ public class GamingPanelView : BaseView
 
     void NetworkRespChangePanel()
     {
+        for (int i = BasketBallGame.instance._EnemyManager.allCircleInScene.Count - 1; i >= 0; i--)
+        {
+            BasketBallGame.instance._EnemyManager.allCircleInScene[i].thisEnemy.OnDis();
+        }
         ContextManager.Instance.UIActive(this, false, new BaseContext(UIType.RoomPanel));
+        BasketBallGame.instance.Gaming2DActiveFalse();
     }
 }

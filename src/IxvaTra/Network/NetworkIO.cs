@@ -47,6 +47,7 @@ namespace IxvaTra.Network
             Debug.Log("Socket Open!");
             if (_Socket != null)
             {
+                _Socket.Off();
                 _Socket.Close();
             }
             _Socket = GetSocket();
