@@ -39,10 +39,6 @@ namespace Java.IxvaTra.Util
             {
                 Answer("Response_Share", new JObject { ["Code"] = 0 });
             }
-            else
-            {
-                Debug.LogWarning("UnityInteractor.Recept: no answer for " + type);
-            }
         }
 
         static void Login(string platform)

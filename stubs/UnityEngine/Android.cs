@@ -34,26 +34,18 @@ namespace UnityEngine
             Invoke(methodName, BindingFlags.Static, args);
         }
 
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            return Wrap<T>(Invoke(methodName, BindingFlags.Static, args));
-        }
-
         public T GetStatic<T>(string fieldName)
         {
-            var flags = BindingFlags.Public | BindingFlags.Static;
-            var field = type.GetField(fieldName, flags);
-            var property = field == null ? type.GetProperty(fieldName, flags) : null;
-            if (field == null && property == null)
+            var field = type.GetField(fieldName, BindingFlags.Public | BindingFlags.Static);
+            if (field == null)
             {
                 throw new AndroidJavaException("java.lang.NoSuchFieldError: " + fieldName);
             }
-            return Wrap<T>(field != null ? field.GetValue(null) : property.GetValue(null));
+            return Wrap<T>(field.GetValue(null));
         }
 
         object Invoke(string methodName, BindingFlags flags, object[] args)
         {
-            args = args ?? new object[0];
             var method = type.GetMethods(flags | BindingFlags.Public).FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
             if (method == null)
             {
@@ -61,7 +53,7 @@ namespace UnityEngine
             }
             try
             {
-                return method.Invoke(flags == BindingFlags.Static ? null : instance, args.Select(a => a is AndroidJavaObject j ? j.instance : a).ToArray());
+                return method.Invoke(instance, args);
             }
             catch (TargetInvocationException e)
             {
@@ -73,7 +65,7 @@ namespace UnityEngine
         {
             if (typeof(T) == typeof(AndroidJavaObject))
             {
-                return value == null ? default(T) : (T)(object)new AndroidJavaObject(value.GetType(), value);
+                return (T)(object)new AndroidJavaObject(value.GetType(), value);
             }
             return (T)value;
         }

@@ -7,13 +7,8 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
     }
 
     public enum SystemLanguage
@@ -25,15 +20,12 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
-        Exception = 4,
     }
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
     }
 
@@ -78,7 +70,6 @@ namespace UnityEngine
         {
             get
             {
-                dataPath = dataPath ?? Path.Combine(Directory.GetCurrentDirectory(), "data");
                 Directory.CreateDirectory(dataPath);
                 return dataPath;
             }
@@ -96,12 +87,12 @@ namespace UnityEngine
             Scene.quitRequested = true;
         }
 
-        internal static void Log(LogType type, string condition, string stackTrace)
+        internal static void Log(LogType type, string condition)
         {
             Console.Error.WriteLine((type == LogType.Log ? "" : type + ": ") + condition);
             if (Thread.CurrentThread.ManagedThreadId == Scene.mainThread && logMessageReceived != null)
             {
-                logMessageReceived(condition, stackTrace ?? Environment.StackTrace, type);
+                logMessageReceived(condition, Environment.StackTrace, type);
             }
         }
     }
@@ -110,22 +101,17 @@ namespace UnityEngine
     {
         public static void Log(object message)
         {
-            Application.Log(LogType.Log, Text(message), null);
+            Application.Log(LogType.Log, Text(message));
         }
 
         public static void LogWarning(object message)
         {
-            Application.Log(LogType.Warning, Text(message), null);
+            Application.Log(LogType.Warning, Text(message));
         }
 
         public static void LogError(object message)
         {
-            Application.Log(LogType.Error, Text(message), null);
-        }
-
-        public static void LogException(Exception exception)
-        {
-            Application.Log(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
+            Application.Log(LogType.Error, Text(message));
         }
 
         static string Text(object message)

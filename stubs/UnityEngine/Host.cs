@@ -97,7 +97,6 @@ namespace UnityEngine
             Coroutines.Run();
             RunInvokes();
             Phase("LateUpdate");
-            GUILayout.depth = 0;
             Phase("OnGUI");
             while (destroyQueue.Count > 0)
             {
@@ -127,24 +126,14 @@ namespace UnityEngine.StandIn
             Application.persistentDataPath = dataDir ?? Path.Combine(Directory.GetCurrentDirectory(), "data");
         }
 
-        public static string ProjectRoot
-        {
-            get { return Application.projectRoot; }
-        }
-
         // True once Application.Quit has taken effect (OnApplicationQuit sent, PlayerPrefs saved).
         public bool HasQuit { get; private set; }
 
+        // Main.layout's objects join the scene: Awake and OnEnable of the active ones now, Start before
+        // the first Update.
         public void LoadScene()
         {
-            LoadScene(Path.Combine(ProjectRoot, "stubs", "UnityPlayer", "Main.layout"));
-        }
-
-        // The layout's objects join the scene: Awake and OnEnable of the active ones now, Start before
-        // the first Update.
-        public void LoadScene(string layoutFile)
-        {
-            var roots = Layout.Load(layoutFile);
+            var roots = Layout.Load(Path.Combine(Application.projectRoot, "stubs", "UnityPlayer", "Main.layout"));
             foreach (var root in roots)
             {
                 Lifecycle.SetTemplate(root, false);
@@ -179,27 +168,6 @@ namespace UnityEngine.StandIn
             {
                 Frame();
             }
-        }
-
-        public void Tap()
-        {
-            Input.tapped = true;
-        }
-
-        public void Back()
-        {
-            Input.backed = true;
-        }
-
-        // A contact begins (or ends) between body and other; false when other has no enabled collider.
-        public bool Touch(GameObject body, GameObject other, bool begin = true)
-        {
-            return Physics2DContacts.Contact(body, other, begin);
-        }
-
-        public void SendFromNative(string objectName, string methodName, string message)
-        {
-            NativeBridge.UnitySendMessage(objectName, methodName, message);
         }
 
         // Names joined by '/' from a scene root; Name#N is the N-th active object of that name (from 1).
@@ -245,10 +213,10 @@ namespace UnityEngine.StandIn
                     Type(typed[0], typed.Length > 1 ? typed[1] : string.Empty, output);
                     break;
                 case "tap":
-                    Tap();
+                    Input.tapped = true;
                     break;
                 case "back":
-                    Back();
+                    Input.backed = true;
                     break;
                 case "touch":
                 case "untouch":
@@ -262,11 +230,8 @@ namespace UnityEngine.StandIn
                     }
                     else
                     {
-                        SendFromNative(parts[0], parts[1], parts.Length > 2 ? parts[2] : string.Empty);
+                        NativeBridge.UnitySendMessage(parts[0], parts[1], parts.Length > 2 ? parts[2] : string.Empty);
                     }
-                    break;
-                case "wait":
-                    Frames(WaitFrames(rest));
                     break;
                 case "quit":
                     Application.Quit();
@@ -361,14 +326,9 @@ namespace UnityEngine.StandIn
             }
             var button = go.GetComponent<Button>();
             var toggle = go.GetComponent<Toggle>();
-            Selectable target = button != null ? (Selectable)button : toggle;
-            if (target == null)
+            if (button == null && toggle == null)
             {
                 output.AppendLine("! no Button or Toggle at " + path);
-            }
-            else if (!target.interactable || !target.enabled)
-            {
-                output.AppendLine("! not interactable: " + path);
             }
             else
             {
@@ -396,11 +356,7 @@ namespace UnityEngine.StandIn
             }
             else if (field != null)
             {
-                Guard(() =>
-                {
-                    field.text = text;
-                    field.onEndEdit.Invoke(field.text);
-                });
+                field.text = text;
             }
         }
 
@@ -413,7 +369,7 @@ namespace UnityEngine.StandIn
             }
             var body = Require(args[0], output);
             var other = Require(args[1], output);
-            if (body != null && other != null && !Touch(body, other, begin))
+            if (body != null && other != null && !Physics2DContacts.Contact(body, other, begin))
             {
                 output.AppendLine("! no enabled collider at " + args[1]);
             }

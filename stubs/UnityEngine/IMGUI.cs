@@ -1,7 +1,5 @@
 // Part of the Unity engine stand-in: the immediate-mode GUI (GUI, GUILayout, GUISkin, GUIStyle). Nothing
 // is drawn: buttons are never pressed, fields return their text, scroll views keep their position.
-using System;
-
 namespace UnityEngine
 {
     public class GUIStyle
@@ -25,29 +23,18 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption
     {
-        internal readonly string kind;
-        internal readonly float value;
-
-        internal GUILayoutOption(string kind, float value)
-        {
-            this.kind = kind;
-            this.value = value;
-        }
     }
 
     public static class GUILayout
     {
-        // Open Begin* groups; an End* without its Begin* is an error, as in Unity.
-        internal static int depth;
-
         public static GUILayoutOption Width(float width)
         {
-            return new GUILayoutOption("Width", width);
+            return new GUILayoutOption();
         }
 
         public static GUILayoutOption Height(float height)
         {
-            return new GUILayoutOption("Height", height);
+            return new GUILayoutOption();
         }
 
         public static bool Button(string text, params GUILayoutOption[] options)
@@ -62,32 +49,19 @@ namespace UnityEngine
 
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
         {
-            depth++;
             return scrollPosition;
         }
 
         public static void EndScrollView()
         {
-            End();
         }
 
         public static void BeginHorizontal(params GUILayoutOption[] options)
         {
-            depth++;
         }
 
         public static void EndHorizontal()
         {
-            End();
-        }
-
-        static void End()
-        {
-            if (--depth < 0)
-            {
-                depth = 0;
-                throw new InvalidOperationException("EndLayoutGroup: BeginLayoutGroup must be called first.");
-            }
         }
     }
 }

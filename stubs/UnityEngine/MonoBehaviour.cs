@@ -46,19 +46,13 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = Messages.Find(GetType(), methodName, value == null ? 0 : 1) ?? Messages.Find(GetType(), methodName, 1);
+            var m = Messages.Find(GetType(), methodName, 0);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, (IEnumerator)m.Invoke(this, null), methodName);
         }
 
         public void StopCoroutine(string methodName)
@@ -82,11 +76,6 @@ namespace UnityEngine
         public void CancelInvoke()
         {
             Scene.invokes.RemoveAll(i => i.owner == this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Scene.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
         }
     }
 
@@ -143,7 +132,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal string methodName;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool done;
         internal object wait;
         internal int waitFrame;
@@ -165,8 +154,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, methodName = methodName };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, methodName = methodName, routine = routine };
             owner.coroutines.Add(co);
             all.Add(co);
             Step(co);
@@ -216,12 +204,16 @@ namespace UnityEngine
         {
             while (!co.done)
             {
-                var top = co.stack.Peek();
-                bool moved;
+                object y;
                 try
                 {
-                    moved = top.MoveNext();
-                    if (moved && top.Current is CustomYieldInstruction c && !c.keepWaiting)
+                    if (!co.routine.MoveNext())
+                    {
+                        Finish(co);
+                        return;
+                    }
+                    y = co.routine.Current;
+                    if (y is CustomYieldInstruction c && !c.keepWaiting)
                     {
                         continue;
                     }
@@ -232,35 +224,15 @@ namespace UnityEngine
                     Finish(co);
                     return;
                 }
-                if (co.done)
+                if (co.done || y is Coroutine inner && inner.done)
                 {
-                    return;
-                }
-                if (!moved)
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count == 0)
-                    {
-                        Finish(co);
-                        return;
-                    }
                     continue;
                 }
-                var y = top.Current;
                 co.wait = y;
                 co.waitFrame = Time.frameCount;
                 if (y is WaitForSeconds w)
                 {
                     co.resumeAt = Time.time + w.seconds;
-                }
-                else if (y is Coroutine inner && inner.done)
-                {
-                    continue;
-                }
-                else if (y is IEnumerator e && !(y is CustomYieldInstruction))
-                {
-                    co.stack.Push(e);
-                    continue;
                 }
                 return;
             }
@@ -314,11 +286,7 @@ namespace UnityEngine
         {
             try
             {
-                var result = m.Invoke(mb, args);
-                if (result is IEnumerator routine)
-                {
-                    Coroutines.Start(mb, routine, m.Name);
-                }
+                m.Invoke(mb, args);
             }
             catch (TargetInvocationException e)
             {

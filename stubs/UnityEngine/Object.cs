@@ -40,11 +40,6 @@ namespace UnityEngine
             return (object)o == null || o.destroyed;
         }
 
-        internal Object ShallowCopy()
-        {
-            return (Object)MemberwiseClone();
-        }
-
         public static bool operator ==(Object x, Object y)
         {
             return IsNull(x) && IsNull(y) || (object)x == (object)y && !IsNull(x);
@@ -62,16 +57,11 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return (T)Instantiate((Object)original);
-        }
-
-        public static Object Instantiate(Object original)
-        {
             if (IsNull(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            return Lifecycle.Clone(original);
+            return (T)Lifecycle.Clone(original);
         }
 
         public static void Destroy(Object obj)
@@ -101,11 +91,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute
     {
     }
 
@@ -177,17 +162,12 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type type)
-        {
-            var c = AddRaw(type);
+            var c = AddRaw(typeof(T));
             if (c is MonoBehaviour mb && activeInHierarchy)
             {
                 mb.Wake();
             }
-            return c;
+            return (T)c;
         }
 
         public T GetComponent<T>()
@@ -253,7 +233,7 @@ namespace UnityEngine
 
         public static GameObject Find(string name)
         {
-            var parts = name.Split('/').Where(p => p.Length > 0).ToArray();
+            var parts = name.Split('/');
             foreach (var go in Scene.ActiveObjects())
             {
                 var t = go.transform;
@@ -262,7 +242,7 @@ namespace UnityEngine
                 {
                     t = t.parent;
                 }
-                if (i < 0 && (!name.StartsWith("/") || t == null))
+                if (i < 0)
                 {
                     return go;
                 }
@@ -307,14 +287,9 @@ namespace UnityEngine
             return go.GetComponents<T>();
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
-            return go.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            go.SendMessage(methodName, value);
+            return go.GetComponentsInChildren<T>();
         }
     }
 
@@ -364,7 +339,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentT; }
-            set { SetParent(value); }
         }
 
         // Parents' positions plus the local one; rotation and scale do not move children.
@@ -600,13 +574,7 @@ namespace UnityEngine
         // the copied hierarchy are pointed at their copies, as Unity does for a prefab.
         internal static Object Clone(Object original)
         {
-            var root = original as GameObject ?? (original as Component)?.gameObject;
-            if (root == null)
-            {
-                var copy = original.ShallowCopy();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            var root = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             var clone = CopyTree(root, map);
             foreach (var pair in map.ToArray())
@@ -657,8 +625,8 @@ namespace UnityEngine
             return dst;
         }
 
-        // Built-in components keep all their state; a script keeps its public (or [SerializeField])
-        // fields of types Unity serializes. Events and delegates are not copied.
+        // Built-in components keep all their state; a script keeps its public fields of types Unity
+        // serializes. Events and delegates are not copied.
         static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map)
         {
             bool builtIn = type.Assembly == typeof(Object).Assembly;
@@ -667,7 +635,7 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly && !builtIn || typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)
-                        || !builtIn && !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !builtIn && !Serializable(f.FieldType))
+                        || !builtIn && !f.IsPublic || !builtIn && !Serializable(f.FieldType))
                     {
                         continue;
                     }

@@ -8,17 +8,11 @@ namespace UnityEngine
     {
         Dynamic,
         Kinematic,
-        Static,
     }
 
     public enum RigidbodyConstraints2D
     {
         None = 0,
-        FreezePositionX = 1,
-        FreezePositionY = 2,
-        FreezePosition = 3,
-        FreezeRotation = 4,
-        FreezeAll = 7,
     }
 
     public class Rigidbody2D : Component
@@ -59,27 +53,10 @@ namespace UnityEngine
     {
     }
 
-    public class EdgeCollider2D : Collider2D
-    {
-    }
-
-    public class PolygonCollider2D : Collider2D
-    {
-    }
-
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
 
-        public GameObject gameObject
-        {
-            get { return collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return collider.transform; }
-        }
     }
 
     internal static class Physics2DContacts

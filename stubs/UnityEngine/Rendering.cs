@@ -29,11 +29,6 @@ namespace UnityEngine
         {
             endTime = clip == null || !isActiveAndEnabled ? -1 : Time.time + clip.length;
         }
-
-        public void Stop()
-        {
-            endTime = -1;
-        }
     }
 
     public static class Handheld

@@ -32,7 +32,7 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static Object Load(string path, Type type)
+        static Object Load(string path, Type type)
         {
             foreach (var ext in Extensions)
             {
@@ -49,12 +49,7 @@ namespace UnityEngine
         public static T[] LoadAll<T>(string path) where T : Object
         {
             var dir = Path.Combine(Root, path);
-            if (!Directory.Exists(dir))
-            {
-                var one = Load<T>(path);
-                return one == null ? new T[0] : new[] { one };
-            }
-            return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+            return !Directory.Exists(dir) ? new T[0] : Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
                 .Select(f => Asset(f, typeof(T))).Where(a => a != null).Cast<T>().ToArray();
         }
 
@@ -126,8 +121,7 @@ namespace UnityEngine
     }
 
     // A layout: one object a line, two spaces of indent per level, '#' starts a comment; a line is
-    // `Name [Component ...] [tag=Tag] [at=x,y] [trigger] [inactive]` (at= is the local position); the
-    // components may be written bare or as a bracketed, comma-separated list.
+    // `Name [Component ...] [tag=Tag] [at=x,y] [trigger] [inactive]` (at= is the local position).
     internal static class Layout
     {
         static Dictionary<string, Type> componentTypes;
@@ -149,8 +143,7 @@ namespace UnityEngine
                 {
                     throw new FormatException(file + ":" + (n + 1) + ": indented deeper than its parent");
                 }
-                var tokens = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries)
-                    .SelectMany((t, i) => i == 0 || t.StartsWith("at=") ? new[] { t } : t.Split(new[] { '[', ']', ',' }, StringSplitOptions.RemoveEmptyEntries)).ToArray();
+                var tokens = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
                 var go = new GameObject(tokens[0], true);
                 foreach (var token in tokens.Skip(1))
                 {
@@ -167,7 +160,7 @@ namespace UnityEngine
                     {
                         go.activeFlag = false;
                     }
-                    else if (token != "trigger" && token != "Transform" && token != "RectTransform")
+                    else if (token != "trigger")
                     {
                         var type = ComponentType(token);
                         if (type == null)
@@ -254,17 +247,12 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point,
-        Bilinear,
-        Trilinear,
+        Bilinear = 1,
     }
 
     public enum TextureWrapMode
     {
-        Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce,
+        Clamp = 1,
     }
 
     public class Texture : Object

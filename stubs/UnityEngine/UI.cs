@@ -2,7 +2,6 @@
 // components of UnityEngine.UI (not drawn; they keep their state and raise their events).
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events
@@ -26,11 +25,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
         }
 
         public void Invoke()
@@ -73,11 +67,7 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    public class UIBehaviour : MonoBehaviour
-    {
-    }
-
-    public class Graphic : UIBehaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;
     }
@@ -85,32 +75,14 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text { get; set; } = string.Empty;
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : Graphic
     {
-        float fill = 1;
-
         public Sprite sprite { get; set; }
-
-        public float fillAmount
-        {
-            get { return fill; }
-            set { fill = Mathf.Clamp01(value); }
-        }
     }
 
-    public class RawImage : Graphic
-    {
-    }
-
-    public class Selectable : UIBehaviour
-    {
-        public bool interactable { get; set; } = true;
-    }
-
-    public class Button : Selectable
+    public class Button : MonoBehaviour
     {
         public class ButtonClickedEvent : UnityEvent
         {
@@ -119,10 +91,8 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 
-    public class ToggleGroup : UIBehaviour
+    public class ToggleGroup : MonoBehaviour
     {
-        public bool allowSwitchOff { get; set; }
-
         // Turns off the group's other active toggles.
         internal void NotifyToggleOn(Toggle on)
         {
@@ -139,7 +109,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
+    public class Toggle : MonoBehaviour
     {
         public class ToggleEvent : UnityEvent<bool>
         {
@@ -168,80 +138,31 @@ namespace UnityEngine.UI
             }
         }
 
-        // A click, as Unity handles it: a grouped toggle that may not switch off stays on.
+        // A click, as Unity handles it: a grouped toggle stays on.
         internal void Click()
         {
-            if (!(on && group != null && !group.allowSwitchOff))
+            if (!(on && group != null))
             {
                 isOn = !on;
             }
         }
     }
 
-    public class InputField : Selectable
+    public class InputField : MonoBehaviour
     {
-        public class SubmitEvent : UnityEvent<string>
-        {
-        }
-
-        public class OnChangeEvent : UnityEvent<string>
-        {
-        }
-
-        string value = string.Empty;
-
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-
-        public string text
-        {
-            get { return value; }
-            set
-            {
-                var v = value ?? string.Empty;
-                if (this.value != v)
-                {
-                    this.value = v;
-                    onValueChanged.Invoke(v);
-                }
-            }
-        }
+        public string text { get; set; } = string.Empty;
     }
 
-    public class ScrollRect : UIBehaviour
+    public class ScrollRect : MonoBehaviour
     {
         public class ScrollRectEvent : UnityEvent<Vector2>
         {
         }
 
-        Vector2 normalized = new Vector2(0, 1);
-
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-
-        // 1 is the top, 0 the bottom; a change raises onValueChanged, as a scroll does.
-        public float verticalNormalizedPosition
-        {
-            get { return normalized.y; }
-            set
-            {
-                if (normalized.y != value)
-                {
-                    normalized = new Vector2(normalized.x, value);
-                    onValueChanged.Invoke(normalized);
-                }
-            }
-        }
     }
 
-    public class Scrollbar : Selectable
-    {
-    }
-
-    public class Slider : Selectable
-    {
-    }
-
-    public class GridLayoutGroup : UIBehaviour
+    public class GridLayoutGroup : MonoBehaviour
     {
     }
 }

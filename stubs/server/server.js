@@ -68,9 +68,6 @@ function leave(user) {
 }
 
 function parse(data) {
-    if (typeof data !== 'string') {
-        return data || {};
-    }
     try {
         return JSON.parse(data || '{}') || {};
     } catch (e) {

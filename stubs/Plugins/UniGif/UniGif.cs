@@ -12,17 +12,15 @@ public static class UniGif
     public class GifTexture
     {
         public Texture2D texture2d;
-        public float delaySec;
 
-        public GifTexture(Texture2D texture2d, float delaySec)
+        public GifTexture(Texture2D texture2d)
         {
             this.texture2d = texture2d;
-            this.delaySec = delaySec;
         }
     }
 
     /// <summary>callback(frames, loop count (-1 without a loop extension), width, height); null frames when the bytes are no GIF.</summary>
-    public static IEnumerator GetTextureListCoroutine(byte[] bytes, Action<List<GifTexture>, int, int, int> callback, FilterMode filterMode = FilterMode.Bilinear, TextureWrapMode wrapMode = TextureWrapMode.Clamp)
+    public static IEnumerator GetTextureListCoroutine(byte[] bytes, Action<List<GifTexture>, int, int, int> callback, FilterMode filterMode, TextureWrapMode wrapMode)
     {
         var frames = new List<GifTexture>();
         int width = 0, height = 0;
@@ -32,7 +30,7 @@ public static class UniGif
             height = bytes[8] | bytes[9] << 8;
             foreach (var frame in ImageResult.AnimatedGifFramesFromStream(new MemoryStream(bytes), ColorComponents.RedGreenBlueAlpha))
             {
-                frames.Add(new GifTexture(new Texture2D(frame.Width, frame.Height), frame.DelayInMs / 1000f));
+                frames.Add(new GifTexture(new Texture2D(frame.Width, frame.Height)));
             }
         }
         catch (Exception e)

@@ -16,11 +16,6 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject<T>(json, Settings);
         }
 
-        public static string ToJson(object obj)
-        {
-            return JsonConvert.SerializeObject(obj, Settings);
-        }
-
         class FieldsOnly : DefaultContractResolver
         {
             protected override IList<JsonProperty> CreateProperties(System.Type type, MemberSerialization memberSerialization)

@@ -49,7 +49,7 @@ namespace UnityEngine
             return Get(key, defaultValue);
         }
 
-        public static float GetFloat(string key, float defaultValue = 0)
+        public static float GetFloat(string key, float defaultValue)
         {
             return Get(key, defaultValue);
         }

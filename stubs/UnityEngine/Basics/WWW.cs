@@ -15,10 +15,9 @@ namespace UnityEngine
         volatile bool done;
         Texture2D loadedTexture;
 
-        public string url { get; private set; }
+        readonly string url;
         public byte[] bytes { get; private set; }
         public string error { get; private set; }
-        public bool isDone { get { return done; } }
         public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
 
         public override bool keepWaiting { get { return !done; } }

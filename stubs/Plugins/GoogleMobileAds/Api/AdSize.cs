@@ -8,7 +8,7 @@ namespace GoogleMobileAds.Api
         public int Width { get; private set; }
         public int Height { get; private set; }
 
-        public AdSize(int width, int height)
+        AdSize(int width, int height)
         {
             Width = width;
             Height = height;

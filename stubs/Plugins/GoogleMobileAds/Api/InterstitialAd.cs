@@ -37,10 +37,6 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            if (!loaded)
-            {
-                return;
-            }
             Debug.Log("InterstitialAd.Show " + adUnitId);
             loaded = false;
             if (OnAdOpening != null)
