@@ -190,14 +190,17 @@ public class MatchTests
     }
 
     [Fact]
-    public void InvitationLinkSignsInFirstThenJoinsItsRoom()
+    public void InvitationLinkOnTheLoginPanelSignsInFirstThenJoinsItsRoom()
     {
         using (var host = SignIn("t4-link-host"))
         {
             var room = CreateRoom(host);
             using (var guest = new Game("t4-link-guest"))
             {
+                guest.WaitFor("Canvas", "LoginPanelMulti(Clone)");
                 guest.Do(Push(room));
+                guest.WaitLog("先登录注册!");
+                guest.Do("click " + L + "/AllStartGameBtn/MorePlay");
                 guest.WaitFor(L + "/AllLoginBtn", "WeChat");
                 guest.Do("click " + L + "/AllLoginBtn/WeChat");
                 guest.WaitFor(R + "/RoomNumber", room);
