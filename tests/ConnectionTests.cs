@@ -1,8 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Diagnostics;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
@@ -16,52 +12,9 @@ public class ConnectionTests
     const string Break = "Canvas/BreakLinePanel(Clone)";
     const string Wait = "Canvas/WaiteConnectTip(Clone)";
 
-    /// <summary>node stubs/server/server.js on a free port, so stopping it leaves the shared server running.</summary>
-    sealed class Server : IDisposable
-    {
-        readonly int port;
-        Process node;
-
-        public Server()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            Start();
-        }
-
-        public string Address
-        {
-            get { return "http://127.0.0.1:" + port; }
-        }
-
-        public void Start()
-        {
-            var info = new ProcessStartInfo("node", "stubs/server/server.js") { WorkingDirectory = Game.Root, RedirectStandardOutput = true };
-            info.Environment["PORT"] = port.ToString();
-            node = Process.Start(info);
-            Assert.Contains("listening", node.StandardOutput.ReadLine());
-        }
-
-        public void Stop()
-        {
-            node.Kill();
-            node.WaitForExit();
-        }
-
-        public void Dispose()
-        {
-            if (!node.HasExited)
-            {
-                Stop();
-            }
-        }
-    }
-
     static Game SignIn(string user, Server server)
     {
-        var game = new Game(user, env: new Dictionary<string, string> { { "APPCONFIG_URI", server.Address }, { "APPCONFIG_WEBURL_HEAD", server.Address } });
+        var game = new Game(user, env: server.Env);
         game.Do("wait 3", "click " + L + "/AllStartGameBtn/MorePlay", "wait 0.5", "click " + L + "/AllLoginBtn/WeChat");
         game.WaitFor("Canvas", "StartPanel(Clone)");
         return game;
