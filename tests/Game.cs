@@ -88,8 +88,14 @@ public sealed class Game : IDisposable
     /// <summary>The tree `show PATH` prints, once every command sent before it has run.</summary>
     public string Show(string path = "")
     {
+        return Cut(Answer("show " + path), path);
+    }
+
+    /// <summary>What the start has printed since the last answer, up to the command's own output.</summary>
+    public string Answer(string command)
+    {
         var mark = "~mark" + (++marks);
-        Do("show " + path, "show " + mark);
+        Do(command, "show " + mark);
         var text = new StringBuilder();
         var deadline = DateTime.Now.AddSeconds(60);
         var read = 0;
@@ -101,7 +107,8 @@ public sealed class Game : IDisposable
                 {
                     if (output[read].StartsWith("! ") && output[read].Contains(mark))
                     {
-                        return Cut(text.ToString(), path);
+                        output.Clear();
+                        return text.ToString();
                     }
                     if (output[read] != "# show " + mark)
                     {
@@ -111,15 +118,11 @@ public sealed class Game : IDisposable
             }
             Thread.Sleep(20);
         }
-        throw new TimeoutException("no answer to show " + path + "\n" + Log);
+        throw new TimeoutException("no answer to " + command + "\n" + Log);
     }
 
-    string Cut(string text, string path)
+    static string Cut(string text, string path)
     {
-        lock (output)
-        {
-            output.Clear();
-        }
         var at = text.LastIndexOf(("# show " + path).TrimEnd() + Environment.NewLine);
         return at < 0 ? text : text.Substring(at);
     }

@@ -1,3 +1,4 @@
+using System;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
@@ -137,7 +138,7 @@ public class OnlineTests
     }
 
     [Fact]
-    public void LeaderboardRegistersNewPlayerListsFirstTenAndOwnRow()
+    public void LeaderboardRegistersNewPlayerListsTenAPageAsItScrollsAndOwnRow()
     {
         var top = SeedBest("wx", "t3-rank-top", int.MaxValue);
         for (int i = 0; i < 10; i++)
@@ -153,8 +154,19 @@ public class OnlineTests
             Assert.Matches("Number text=\"1\"\n(?:(?!.*Number).*\n)*.*Name text=\"t3-rank-top\"\n.*Score text=\"" + int.MaxValue + "\"", list);
             Assert.Contains("Number text=\"10\"", list);
             Assert.DoesNotContain("Number text=\"11\"", list);
+            Assert.StartsWith("! no ScrollRect", game.Answer("scroll " + K + "/My 0.1"));
+            game.Do("scroll " + K + "/RankingList 0.5");
+            Assert.DoesNotContain("Number text=\"11\"", game.Show(K + "/RankingList/GridLayoutPanel"));
 
+            game.Do("scroll " + K + "/RankingList 0.1");
+            var rows = Regex.Matches(game.Show(K + "/RankingList/GridLayoutPanel"), "Number text=\"(\\d+)\"\n(?:.*\n)*?.*Score text=\"(\\d+)\"");
             var ranks = Call("/api/v1/rank/list?page=1&pageSize=1000&userId=" + top.GetProperty("userId") + "&token=" + top.GetProperty("token")).GetProperty("data");
+            Assert.Equal(Math.Min(20, ranks.GetArrayLength()), rows.Count);
+            for (int i = 0; i < rows.Count; i++)
+            {
+                Assert.Equal((i + 1).ToString(), rows[i].Groups[1].Value);
+                Assert.Equal(ranks[i].GetProperty("score").GetString(), rows[i].Groups[2].Value);
+            }
             int rank = 0;
             while (ranks[rank].GetProperty("userId").GetString() != own.Groups[2].Value)
             {

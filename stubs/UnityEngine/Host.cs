@@ -222,6 +222,9 @@ namespace UnityEngine.StandIn
                 case "untouch":
                     Contact(args, words[0] == "touch", output);
                     break;
+                case "scroll":
+                    Scroll(args, output);
+                    break;
                 case "send":
                     var parts = rest.Split(new[] { ' ' }, 3);
                     if (parts.Length < 2 || GameObject.Find(parts[0]) == null)
@@ -372,6 +375,27 @@ namespace UnityEngine.StandIn
             if (body != null && other != null && !Physics2DContacts.Contact(body, other, begin))
             {
                 output.AppendLine("! no enabled collider at " + args[1]);
+            }
+        }
+
+        void Scroll(string[] args, StringBuilder output)
+        {
+            float y;
+            if (args.Length < 2 || !float.TryParse(args[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+            {
+                output.AppendLine("! usage: scroll PATH Y");
+                return;
+            }
+            var go = Require(args[0], output);
+            var scroll = go == null ? null : go.GetComponent<ScrollRect>();
+            if (go != null && scroll == null)
+            {
+                output.AppendLine("! no ScrollRect at " + args[0]);
+            }
+            else if (scroll != null)
+            {
+                scroll.verticalNormalizedPosition = y;
+                Guard(() => scroll.onValueChanged.Invoke(new Vector2(0, y)));
             }
         }
 

@@ -160,6 +160,9 @@ namespace UnityEngine.UI
         }
 
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+
+        // 0 bottom, 1 top; set by the start's scroll command.
+        public float verticalNormalizedPosition { get; set; } = 1;
     }
 
     public class GridLayoutGroup : MonoBehaviour
