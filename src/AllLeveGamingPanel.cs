@@ -27,6 +27,7 @@ public class AllLeveGamingPanel : MonoBehaviour
     private Transform deathLineUpTrans;
     private Transform deathLineDownTrans;
     private Rigidbody2D rg2D;
+    private RigidbodyConstraints2D playerStartConstraints;
     private Transform[] allWing;
     private Vector2[] allWingVector2;
 
@@ -154,6 +155,7 @@ public class AllLeveGamingPanel : MonoBehaviour
             deathLineDownTrans = thisTrans.Find("DeathLineDown");
 
             rg2D = playerTrans.GetComponent<Rigidbody2D>();
+            playerStartConstraints = rg2D.constraints;
 
             allWing = new Transform[2];
             allWingVector2 = new Vector2[2];
@@ -207,6 +209,7 @@ public class AllLeveGamingPanel : MonoBehaviour
 
         rg2D.isKinematic = true;
         rg2D.velocity = Vector2.zero;
+        rg2D.constraints = playerStartConstraints;
 
         isMove = false;
         hollowShot.gameObject.SetActive(false);
@@ -502,7 +505,7 @@ public class AllLeveGamingPanel : MonoBehaviour
     /// </summary>
     public void TriggerEnter(Collider2D other)
     {
-        if (isPassLevel)
+        if (isPassLevel || LeveModeGamingData.isLeveModePlayerOver)
         { return; }
         if (other.name == "ColliderUp")
         {
@@ -625,7 +628,7 @@ public class AllLeveGamingPanel : MonoBehaviour
         // ends the streak.
         if (hit.collider.name == "CircleUp")
         {
-            if (hit.collider.transform == otherTrans)
+            if (hit.collider.transform.parent == otherTrans)
                 return;
             LeveModeGamingData.scoreUnits = 1;
             LeveModeGamingData.iSScoreUnits = false;

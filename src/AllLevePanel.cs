@@ -85,7 +85,7 @@ public class AllLevePanel : MonoBehaviour
                 leve.transform.Find("BGLock").gameObject.SetActive(!allSingleLvConfigList[m].isUnLocking);
                 leve.SetActive(true);
                 // Parented last, after setup, so the grid layout positions the button.
-                leve.transform.SetParent(gridLayoutGroup);
+                leve.transform.SetParent(gridLayoutGroup, false);
             }
         }
     }

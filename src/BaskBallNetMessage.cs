@@ -123,8 +123,7 @@ public class BaskBallNetMessage : INetworkIOMessageListener
         BasketBallGame.instance.MyData.RoomerID = data.roomer;
 
 
-        // This writes the stored status onto the incoming data, not the other way round.
-        data.status = BasketBallGame.instance.MyData.RoomStatus;
+        BasketBallGame.instance.MyData.RoomStatus = (int)data.roomStatus;
 
 
         if (RoomUpdateRespAct != null)

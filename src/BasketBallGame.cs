@@ -279,10 +279,10 @@ public class BasketBallGame : MonoBehaviour {
         PlayerPrefs.SetInt("LocalThisScore", LocalThisScore);
         PlayerPrefs.SetInt("LocalHigestScore", LocalHigestScore);
         PlayerPrefs.SetInt("gameTimes", gameTimes);
-        PlayerPrefs.Save();
         if (!exportIsSingle && MyData != null && MyData.Self != null && MyData.Self.MyIcon != null) {
             PlayerPrefs.SetString("Self", JsonHelper.Serialize(MyData.Self));
         }
+        PlayerPrefs.Save();
     }
 
     #region 比赛开始，重新开局相关

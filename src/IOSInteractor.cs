@@ -122,11 +122,19 @@ public class IOSInteractor : ISystemInteractor
                 {
                     Debug.Log("IOSInteractor.OnAuthorize, On_login_by_open, " + www.text);
                     var response = JsonHelper.Deserialize<Response_login_by_open>(www.text);
-                    Login(InteractionCode._0, PlatformForLogin, response.userId.ToString(), response.token, name, iconurl);
+                    if (response.status == 0)
+                    {
+                        Login(InteractionCode._0, PlatformForLogin, response.userId.ToString(), response.token, name, iconurl);
+                    }
+                    else
+                    {
+                        Login(InteractionCode._10001, PlatformForLogin, string.Empty, string.Empty, string.Empty, string.Empty);
+                    }
                 }
                 else
                 {
                     Debug.LogError("IOSInteractor.OnAuthorize, There is an error occured when OnAuthorize, error: " + www.error);
+                    Login(InteractionCode._10001, PlatformForLogin, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
             });
 

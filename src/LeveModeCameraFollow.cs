@@ -19,7 +19,7 @@ public class LeveModeCameraFollow : MonoBehaviour
     {
         // The first call caches the camera's scene position as the home position; later calls only
         // reset to it.
-        if (target == null)
+        if (thisTrans == null)
         {
             thisTrans = transform;
             thisInitPos = thisTrans.position;

@@ -164,7 +164,8 @@ public class PlayerHelper
                     }
                     else if (callback != null)
                     {
-                        callback(Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f)), obj);
+                        Texture2D texture = www.texture;
+                        callback(Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)), obj);
                     }
                 }
                 else

@@ -9,6 +9,7 @@ using UnityEngine;
 public class PlayerBall : MonoBehaviour
 {
     private Vector2 startPos = Vector2.zero;
+    private RigidbodyConstraints2D startConstraints;
     public static PlayerBall instance;
     private int colliderUp;
     private int colliderDown;
@@ -69,6 +70,7 @@ public class PlayerBall : MonoBehaviour
             startPos = thisTrans.position;
 
             Rg2D = thisTrans.GetComponent<Rigidbody2D>();
+            startConstraints = Rg2D.constraints;
 
             allWing = new Transform[2];
             allWingVector2 = new Vector2[2];
@@ -100,6 +102,7 @@ public class PlayerBall : MonoBehaviour
         Rg2D.isKinematic = true;
         Rg2D.velocity = Vector2.zero;
         Rg2D.angularVelocity = 0;
+        Rg2D.constraints = startConstraints;
 
 
         IsMove = false;
@@ -160,7 +163,6 @@ public class PlayerBall : MonoBehaviour
                     // current fall speed.
                     Rg2D.velocity = Vector2.zero;
                     Rg2D.AddForce(Vector2.up * 1500);
-                    AudioManager.PlayVoice(AudioData.AudioName.click, 0.5f);
                     angle = -60;
                     Wing(-60);
                 }

@@ -149,7 +149,7 @@ public class RankingListPanelView : BaseView
         {
             for (int i = 0; i < myPos.childCount; i++)
             {
-                Destroy(myPos.GetChild(0).gameObject);
+                Destroy(myPos.GetChild(i).gameObject);
             }
             playerObj.AddComponent<RankingListPrefab>();
             playerObj.transform.SetParent(myPos);

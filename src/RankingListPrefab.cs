@@ -35,6 +35,7 @@ public class RankingListPrefab : MonoBehaviour
             icon = thisTrans.Find("Contour/Icon/IconImage").GetComponent<Image>();
             Border[0] = thisTrans.Find("Contour").GetComponent<Image>();
             Border[1] = thisTrans.Find("Contour/Contour").GetComponent<Image>();
+            allColor[0] = numberText.color;
             allColor[1] = new Color(1, 0.706f, 0, 1);
             allColor[2] = new Color(1, 0.525f, 0.141f, 1);
             allColor[3] = new Color(1, 0.416f, 0.184f, 1);
@@ -49,14 +50,12 @@ public class RankingListPrefab : MonoBehaviour
             {
                 bG.Find(i.ToString()).gameObject.SetActive(OrderIndex == i);
             }
-            // Rows ranked 4 and below keep whatever text colour they already have, and the borders
+            // Rows ranked 4 and below go back to the row's first text colour, and the borders
             // then copy it.
-            if (OrderIndex <=3)
-            {
-                numberText.color = allColor[OrderIndex];
-                playerNameText.color = allColor[OrderIndex];
-                scoreText.color = allColor[OrderIndex];
-            }
+            int colorIndex = OrderIndex <= 3 ? OrderIndex : 0;
+            numberText.color = allColor[colorIndex];
+            playerNameText.color = allColor[colorIndex];
+            scoreText.color = allColor[colorIndex];
             for (int i = 0; i <2; i++)
             {
                 Border[i].color = numberText.color;

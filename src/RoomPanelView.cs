@@ -306,6 +306,7 @@ public class RoomPanelView : BaseView
             {
                 BasketBallGame.instance.MyData.Other[oWer].Name = data.user.nickName;
                 homeOwner.Find("PlayerName").GetComponent<Text>().text = BasketBallGame.instance.MyData.Other[oWer].Name;
+                isNameCreat = true;
                 BasketBallGame.instance.MyData.Other[oWer].MyIcon = data.user.pic;
                 PlayerHelper.GetHead(BasketBallGame.instance.MyData.Other[oWer].MyIcon, (sprite, output) =>
                 {
@@ -321,8 +322,7 @@ public class RoomPanelView : BaseView
             homeOwner.Find("PlayerName").GetComponent<Text>().text = BasketBallGame.instance.MyData.Other[oWer].Name;
             isNameCreat = true;
         }
-        // Finishes only if a name was already known on entry; otherwise isNameCreat never changes
-        // and the coroutine keeps waiting.
+        // Goes on once the name is shown, known on entry or filled in by the profile request.
         yield return new WaitUntil(() => { bool a = true; return isNameCreat == a; });
         // Waits for the portrait download from GetHead before setting the image and border colour.
         yield return new WaitUntil(() => { return BasketBallGame.instance.MyData.Other[oWer].myIconSprite != null; });

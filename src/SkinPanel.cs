@@ -119,7 +119,7 @@ public class SkinPanel : MonoBehaviour
                 tempSkinPrefab.MySkinHelper = new MySkinHelper(tempSkin);
                 tempSkinPrefab.skinPanelTips = skinPanelTips;
                 tempGameObject.gameObject.SetActive(true);
-                tempGameObject.transform.SetParent(allgridLayoutGroup[tempI]);
+                tempGameObject.transform.SetParent(allgridLayoutGroup[tempI], false);
             }
             // Moves to the next grid after each skin type, not after each skin.
             tempI += 1;

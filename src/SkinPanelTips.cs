@@ -73,22 +73,22 @@ public class SkinPanelTips : MonoBehaviour
         Debug.Log("conditionType--->" + mySkinHelper.mySkin.conditionType);
         switch (mySkinHelper.mySkin.conditionType)
         {
-            // Level unlocks: opens the level panel at the first locked level in dictionary order.
+            // Level unlocks: opens the level panel at the first locked level in dictionary order, or
+            // at the last level once all are unlocked.
             case "alreadyLv":
                 Dictionary<string, SingleLvConfig> allLevelDic = BasketBallGame.instance.mySet.allLevelDic;
                 SingleLvConfig tempLv = null;
                 foreach (string lv in allLevelDic.Keys)
                 {
-                    if (!allLevelDic[lv].isUnLocking)
+                    tempLv = allLevelDic[lv];
+                    if (!tempLv.isUnLocking)
                     {
-                        tempLv = allLevelDic[lv];
                         break;
                     }
                 }
                 Debug.Log("skinPanel.thisTrans--->" + skinPanel.thisTrans);
                 AllLeveGamingPanel allLeveGamingPanel = skinPanel.thisTrans.parent.Find("AllLeveGamingPanel").GetComponent<AllLeveGamingPanel>();
                 Debug.Log(allLeveGamingPanel);
-                // If no level is locked, tempLv stays null and this dereference throws.
                 allLeveGamingPanel.OnEnter(tempLv.lv, () =>
                 {
                     // After playing, the popup either shows updated progress or closes and tells

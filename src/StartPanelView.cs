@@ -110,7 +110,7 @@ public class StartPanelView : BaseView
         Singleton<BaskBallNetMessage>.Instance.CreatRoomRespAct += NetworkRespCreatRoom;
         Singleton<BaskBallNetMessage>.Instance.JoinRoomRespAct += NetworkRespJoinRoom;
         Singleton<BaskBallNetMessage>.Instance.ChangePanelRespAct += NetworkRespChangePanel;
-        // A shared room id sends a join directly, without setting the join flags itself.
+        // A shared room id sends a join directly, marked as a join like the join button's.
         BasketBallGame.instance.ShareResponAct += ShareResponAct;
     }
 
@@ -191,6 +191,8 @@ public class StartPanelView : BaseView
 
     void ShareResponAct(string roomId)
     {
+        BasketBallGame.instance.MyData.IsCreatRoomDo = false;
+        BasketBallGame.instance.MyData.IsJoinRoomDo = true;
         Singleton<BaskBallNetMessage>.Instance.SendMsg("join", JsonHelper.Serialize(new Request_JoinRoom()
         {
             roomId = roomId,

@@ -47,6 +47,7 @@ public class TextMove : MonoBehaviour {
 
 		// Started before the colour is set; the first step runs at once, and the colour applies
 		// before the frame draws.
+		StopCoroutine ("IETestMove");
 		StartCoroutine ("IETestMove");
 
 		// Count 2 to 5 pick their own colour; any other count keeps this one.

@@ -219,6 +219,8 @@ public class MatchTests
             using (var guest = SignIn("t4-relink-guest"))
             {
                 guest.WaitFor("Canvas", "StartPanel(Clone)");
+                guest.Do(Push("000000"));
+                guest.WaitFor(S + "/Prepare", "房间不存在");
                 data = guest.DataDir;
             }
             using (var guest = new Game("t4-relink-guest", data))

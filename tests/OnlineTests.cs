@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json;
@@ -215,6 +216,17 @@ public class OnlineTests
             Assert.DoesNotContain("login {", game.Log);
             game.Do("click " + L + "/AllStartGameBtn/MorePlay");
             game.WaitFor(L + "/AllLoginBtn", "WeChat");
+        }
+    }
+
+    [Fact]
+    public void IPhoneSignInWhoseServerCallFailsIsAnsweredAsAFailedLogin()
+    {
+        var env = new Dictionary<string, string> { ["APPCONFIG_WEBURL_HEAD"] = "http://127.0.0.1:9" };
+        using (var game = new Game("t3-ios-down", platform: "IPhonePlayer", env: env))
+        {
+            game.Do("wait 3", "click " + L + "/AllStartGameBtn/MorePlay", "wait 0.5", "click " + L + "/AllLoginBtn/QQ");
+            game.WaitLog("Response_PlatformLogin\",\"Contents\":\"{\\\"Code\\\":10001");
         }
     }
 
