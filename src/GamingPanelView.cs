@@ -805,6 +805,8 @@ public class GamingPanelView : BaseView
     {
         ContextManager.Instance.UIActive(new BaseContext(UIType.SharePanel), () =>
         {
+            BasketBallGame.instance.MyData.IsCreatRoomDo = false;
+            BasketBallGame.instance.MyData.IsJoinRoomDo = true;
             BaskBallNetMessage.Instance.ChangePanelRespAct += NetworkRespChangePanel;
             BaskBallNetMessage.Instance.SendMsg("join", IxvaTra.JsonHelper.Serialize(new Request_JoinRoom()
             {

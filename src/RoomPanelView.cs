@@ -490,6 +490,8 @@ public class RoomPanelView : BaseView
         // id the response carries.
         Singleton<ContextManager>.Instance.UIActive(new BaseContext(UIType.SharePanel), () =>
         {
+            BasketBallGame.instance.MyData.IsCreatRoomDo = false;
+            BasketBallGame.instance.MyData.IsJoinRoomDo = true;
             Singleton<BaskBallNetMessage>.Instance.SendMsg("join", JsonHelper.Serialize(new Request_JoinRoom { roomId = obj, pwd = string.Empty }));
         });
     }

@@ -249,6 +249,7 @@ public class MatchTests
             guest.Do(Push(room), "wait 0.2", "click " + Share + "/JoinBtn");
             guest.WaitFor(R + "/RoomNumber", room);
             host.WaitFor(R + "/AllPlayer/Other/Player1", "t4-ask-guest");
+            guest.WaitLog("Umeng.Analytics.Event 200004 {加入方式=受邀加入}");
         }
     }
 
