@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading;
@@ -62,6 +63,16 @@ public class SdkTests : IClassFixture<InProcessEngine>
         Assert.Equal(new Vector2(320, 50), AdsManager.GetBannerSize());
         AdsManager.StopBanner();
         Assert.False(AdsManager.BannerHasReady());
+        string shown = null;
+        Application.LogCallback log = (message, trace, type) => shown = message.StartsWith("BannerView.Show") ? message : shown;
+        Application.logMessageReceived += log;
+        AdsManager.PlayBanner(new Vector2(10, 20), () => closed++);
+        Assert.True(AdsManager.BannerHasReady());
+        Assert.EndsWith(" at 10,20", shown);
+        AdsManager.PlayBanner(BannerPosition.Bottom, () => closed++);
+        Application.logMessageReceived -= log;
+        Assert.EndsWith(" at Bottom", shown);
+        AdsManager.StopBanner();
 
         AdsManager.PlayShortVideo(() => closed++);
         AdsManager.PlayLongVideo(() => closed++);
@@ -92,6 +103,45 @@ public class SdkTests : IClassFixture<InProcessEngine>
         engine.Host.Frame();
         Assert.False(UnityTimerManager.Contains("sdk-timer"));
         Assert.True(timer == null);
+    }
+
+    [Fact]
+    public void UnityTimerManagerGivesAFreshTimerOnceTheOldOneIsDestroyedByASceneLoad()
+    {
+        UnityEngine.Object.Destroy(UnityTimerManager.Get("sdk-scene-timer").gameObject);
+        engine.Host.Frame();
+        int finished = 0;
+        UnityTimerManager.Get("sdk-scene-timer").Wait(0f, () => finished++);
+        engine.Host.Frame();
+        Assert.Equal(1, finished);
+        UnityTimerManager.Remove("sdk-scene-timer");
+    }
+
+    class ThrowsOnce : INetworkIOMessageListener
+    {
+        public readonly List<string> Handled = new List<string>();
+
+        public void Handle(string msgType, string msgContent)
+        {
+            Handled.Add(msgType);
+            if (Handled.Count == 1)
+            {
+                throw new InvalidOperationException(msgType);
+            }
+        }
+    }
+
+    [Fact]
+    public void NetworkIODispatchHandlesEachMessageOnceWhenAHandlerThrows()
+    {
+        var io = new NetworkIO(Game.Server, "key", "secret");
+        var listener = new ThrowsOnce();
+        io.AddListener(listener);
+        io.PushMsgToBuffer("login", "1");
+        io.PushMsgToBuffer("plist", "2");
+        Assert.Throws<InvalidOperationException>(() => io.Dispatch());
+        io.Dispatch();
+        Assert.Equal(new[] { "login", "plist" }, listener.Handled);
     }
 
     [Fact]

@@ -54,6 +54,8 @@ namespace IxvaTra {
         
         public static void ShowBanner(Vector2 position) {
             BannerUserDefinePos = position;
+            HasReceiveBanner = false;
+            LoadBanner();
         }
         
         public static bool BannerIsReady(){
@@ -116,6 +118,7 @@ namespace IxvaTra {
         /// </summary>
         public static void ShowBanner(AdPosition position){
             BannerPos = position;
+            BannerUserDefinePos = new Vector2(-1, -1);
             HasReceiveBanner = false;
             LoadBanner();
         }
@@ -199,8 +202,9 @@ namespace IxvaTra {
                 if (OnFinished != null) {
                     OnFinished.Invoke(AdsType.Interstitiwis);
                 }
-                // Reloads after every close. The ad object is kept, and LoadInterstitial requests
-                // a new ad into it.
+                // An interstitial is used once, so the shown object is destroyed, and
+                // LoadInterstitial builds a new one after every close.
+                HideInterstitial();
                 DelayToLoadInterstitial();
             };
             // Called when the ad click caused the user to leave the application.

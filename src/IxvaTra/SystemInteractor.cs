@@ -73,7 +73,7 @@ namespace IxvaTra
 		{
 			lock (this)
 			{
-				for (int i = 0; i < AllContents.Count; i++)
+				while (AllContents.Count > 0)
 				{
 					var contents = AllContents.Dequeue();
                     if (!string.IsNullOrEmpty(contents))

@@ -15,12 +15,14 @@ namespace IxvaTra.Network
         private string URI { get; set; }
         private string AppKey { get; set; }
         private string AppSecret { get; set; }
+        private long Timeout { get; set; }
 
         public NetworkIO(string uri, string appKey, string appSecret, long timeout = 3000)
         {
             URI = uri;
             AppKey = appKey;
             AppSecret = appSecret;
+            Timeout = timeout;
         }
 
         public void AddListener(INetworkIOMessageListener listener)
@@ -71,9 +73,11 @@ namespace IxvaTra.Network
             {
                 AllMsgListener_Buffer = new Dictionary<INetworkIOMessageListener, INetworkIOMessageFilter>(AllMsgListener);
                 AllMsgs_Buffer.AddRange(AllMsgs);
-                for (int i = 0; i < AllMsgs_Buffer.Count; i++)
+                AllMsgs.Clear();
+                while (AllMsgs_Buffer.Count > 0)
                 {
-                    var eve = AllMsgs_Buffer[i];
+                    var eve = AllMsgs_Buffer[0];
+                    AllMsgs_Buffer.RemoveAt(0);
                     var msgType = eve.MsgType;
                     var msg = eve.MsgContents;
 
@@ -125,7 +129,6 @@ namespace IxvaTra.Network
                     }
                 }
                 AllMsgs_Buffer.Clear();
-                AllMsgs.Clear();
             }
         }
 
@@ -166,6 +169,7 @@ namespace IxvaTra.Network
                 ForceNew = true,
                 AutoConnect = false,
                 Reconnection = false,
+                Timeout = Timeout,
             });
             return socket;
         }

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Util.Unity
 {
     /// <summary>
-    /// Keeps one timer GameObject per id; Get creates on first use and Remove destroys it, so ids
-    /// act as shared handles across callers.
+    /// Keeps one timer GameObject per id; Get creates on first use or once the old one is destroyed
+    /// (as by a scene load), and Remove destroys it, so ids act as shared handles across callers.
     /// </summary>
     public class UnityTimerManager
     {
@@ -13,13 +13,13 @@ namespace Util.Unity
 
         public static bool Contains(string timerId)
         {
-            return All.ContainsKey(timerId);
+            return All.ContainsKey(timerId) && All[timerId] != null;
         }
 
         public static UnityTimer Get(string timerId)
         {
             UnityTimer timer = null;
-            if (All.ContainsKey(timerId))
+            if (Contains(timerId))
             {
                 timer = All[timerId];
             }
@@ -28,14 +28,14 @@ namespace Util.Unity
                 // A missing id never returns null here: a new GameObject named after the id is
                 // created and registered.
                 timer = new GameObject(timerId).AddComponent<UnityTimer>();
-                All.Add(timerId, timer);
+                All[timerId] = timer;
             }
             return timer;
         }
 
         public static void Remove(string timerId)
         {
-            if (All.ContainsKey(timerId))
+            if (Contains(timerId))
             {
                 // Destroy is deferred by Unity to the end of the frame, but the id is freed at
                 // once, so Get with the same id right after builds a fresh timer.

@@ -1,4 +1,5 @@
 // Stand-in for the Google Mobile Ads plug-in: an interstitial loads at once; Show opens and closes it.
+// As in the plug-in, an interstitial is used once: after Show, LoadAd fails.
 using System;
 using UnityEngine;
 
@@ -14,6 +15,7 @@ namespace GoogleMobileAds.Api
 
         readonly string adUnitId;
         bool loaded;
+        bool shown;
 
         public InterstitialAd(string adUnitId)
         {
@@ -23,6 +25,14 @@ namespace GoogleMobileAds.Api
         public void LoadAd(AdRequest request)
         {
             Debug.Log("InterstitialAd.LoadAd " + adUnitId);
+            if (shown)
+            {
+                if (OnAdFailedToLoad != null)
+                {
+                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "Interstitial already shown" });
+                }
+                return;
+            }
             loaded = true;
             if (OnAdLoaded != null)
             {
@@ -39,6 +49,7 @@ namespace GoogleMobileAds.Api
         {
             Debug.Log("InterstitialAd.Show " + adUnitId);
             loaded = false;
+            shown = true;
             if (OnAdOpening != null)
             {
                 OnAdOpening(this, EventArgs.Empty);
