@@ -67,8 +67,8 @@ namespace IxvaTra {
         }
         
         /// <summary>
-        /// The helper only records this position and builds no view here. The next
-        /// ShowBanner(AdPosition) call uses it when both coordinates are non-negative.
+        /// The helper builds, loads and shows the banner at this position when both coordinates
+        /// are non-negative.
         /// </summary>
         static void BannerStart(Vector2 position) {
             GoogleAdsHelper.OnFailed.AddListener(OnBanner);
