@@ -66,11 +66,11 @@ public class AcquireNewSkinTips : BaseView
         unlockingCondition.text = LanguageHelper.SetLanguage(skin.str1) + skin.targetCount.ToString() + LanguageHelper.SetLanguage(skin.str2);
 
         // A circle shows two icons and anything else shows one; the unused slot is hidden.
-        int num = skin.itemType == "circle" ? 2 : 1;
+        int iconCount = skin.itemType == "circle" ? 2 : 1;
         for (int i = 0; i < 2; i++)
         {
-            allIcon[i].gameObject.SetActive(i < num);
-            if (i >= num)
+            allIcon[i].gameObject.SetActive(i < iconCount);
+            if (i >= iconCount)
                 break;
 
             allIcon[i].sprite = Resources.Load<Sprite>("Texture/Skin/" + (i == 0 ? skin.iconName1 : skin.iconName2));

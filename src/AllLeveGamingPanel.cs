@@ -142,12 +142,12 @@ public class AllLeveGamingPanel : MonoBehaviour
 
             playerTrans.gameObject.AddComponent<TempPlayer>();
 
-            Transform allBgTransITem = thisTrans.Find("AllBg");
+            Transform allBgTrans = thisTrans.Find("AllBg");
             // allBg holds exactly three slots, so more than three children under AllBg throws
             // IndexOutOfRangeException.
-            for (int i = 0; i < allBgTransITem.childCount; i++)
+            for (int i = 0; i < allBgTrans.childCount; i++)
             {
-                allBg[i] = allBgTransITem.GetChild(i);
+                allBg[i] = allBgTrans.GetChild(i);
                 allBgPos[i] = allBg[i].localPosition;
             }
 

@@ -65,11 +65,11 @@ public class AllLevePanel : MonoBehaviour
                 if (allSingleLvConfigList[i].lv != i + 1)
                 {
 
-                    int z = allSingleLvConfigList.FindIndex(o => { return o.lv == i + 1; });
+                    int targetIndex = allSingleLvConfigList.FindIndex(o => { return o.lv == i + 1; });
 
-                    SingleLvConfig sss = allSingleLvConfigList[i];
-                    allSingleLvConfigList[i] = allSingleLvConfigList[z];
-                    allSingleLvConfigList[z] = sss;
+                    SingleLvConfig current = allSingleLvConfigList[i];
+                    allSingleLvConfigList[i] = allSingleLvConfigList[targetIndex];
+                    allSingleLvConfigList[targetIndex] = current;
                 }
             }
 

@@ -5,7 +5,7 @@ public class AudioManager
     /// A volume of 0 means full volume, so silence cannot be requested; nothing plays when sound is
     /// turned off in settings.
     /// </summary>
-    public static void PlayVoice(AudioData.AudioName em,float v=0f)
+    public static void PlayVoice(AudioData.AudioName audioName, float volume = 0f)
     {
         if (!BasketBallGame.instance.mySet.IsCanPlaySound)
         { return; }
@@ -14,11 +14,11 @@ public class AudioManager
         // The pooled source returns itself to the stack once its clip finishes.
         go.GetComponent<Audio>().PushAct = () => { StackManager.GameObjectPush(go); };
 
-        if (v == 0)
+        if (volume == 0)
         {
-            v = 1f;
+            volume = 1f;
         }
-        go.GetComponent<Audio>().PlayAudio(AudioData.AllAudioClipDic[em], v);
+        go.GetComponent<Audio>().PlayAudio(AudioData.AllAudioClipDic[audioName], volume);
     }
 
     public static void PhoneShake()

@@ -238,7 +238,7 @@ public class BaskBallNetMessage : INetworkIOMessageListener
     /// <summary>
     /// Detaches this listener from IO; the connection itself is not closed.
     /// </summary>
-    public void Dic()
+    public void RemoveListener()
     {
         if (IO == null)
         {

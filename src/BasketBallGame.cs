@@ -147,21 +147,21 @@ public class BasketBallGame : MonoBehaviour {
     /// The shared dictionary objects are changed, so every reader sees the scaled values.
     /// </summary>
     void DisposeData() {
-        List<SingleLvConfig> list1 = new List<SingleLvConfig>();
-        List<CircleConfig> list2 = new List<CircleConfig>();
+        List<SingleLvConfig> lvConfigs = new List<SingleLvConfig>();
+        List<CircleConfig> circleConfigs = new List<CircleConfig>();
         foreach (string item in AppDatas.AllSingleLvConfigDic.Keys) {
-            list1.Add(AppDatas.AllSingleLvConfigDic[item]);
+            lvConfigs.Add(AppDatas.AllSingleLvConfigDic[item]);
         }
-        for (int i = 0; i < list1.Count; i++) {
-            list1[i].gravityValue = list1[i].gravityValue * 0.1f;
-            list1[i].ballForce = list1[i].ballForce * 0.1f;
-            list1[i].horizontalSpeed = list1[i].horizontalSpeed * 0.1f;
+        for (int i = 0; i < lvConfigs.Count; i++) {
+            lvConfigs[i].gravityValue = lvConfigs[i].gravityValue * 0.1f;
+            lvConfigs[i].ballForce = lvConfigs[i].ballForce * 0.1f;
+            lvConfigs[i].horizontalSpeed = lvConfigs[i].horizontalSpeed * 0.1f;
         }
         foreach (string item in AppDatas.AllSingleCircleConfigDic.Keys) {
-            list2.Add(AppDatas.AllSingleCircleConfigDic[item]);
+            circleConfigs.Add(AppDatas.AllSingleCircleConfigDic[item]);
         }
-        for (int i = 0; i < list2.Count; i++) {
-            list2[i].circleDiameter = list2[i].circleDiameter * 0.1f;
+        for (int i = 0; i < circleConfigs.Count; i++) {
+            circleConfigs[i].circleDiameter = circleConfigs[i].circleDiameter * 0.1f;
         }
     }
 
@@ -372,7 +372,7 @@ public class BasketBallGame : MonoBehaviour {
         if (Singleton<BaskBallNetMessage>.Instance.IO != null) {
             Singleton<BaskBallNetMessage>.Instance.IO.Close();
         }
-        Singleton<BaskBallNetMessage>.Instance.Dic();
+        Singleton<BaskBallNetMessage>.Instance.RemoveListener();
         Singleton<BaskBallNetMessage>.Instance.OtherSendMsgRespAct -= OtherSendMsgToMe;
         Singleton<BaskBallNetMessage>.Instance.ConnectRespAct -= NetworkRespConn;
     }

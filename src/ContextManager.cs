@@ -18,22 +18,22 @@ public class ContextManager  {
     public void UIActive(BaseContext thisBc, bool thisBCActive = true, BaseContext nextBc = null)
     {
         allUIDic[thisBc._UIType.Name] = thisBc;
-        var bse=Singleton<UIManager>.Instance.GetSingleUI(thisBc._UIType).GetComponent<BaseView>();
-        allBaseCon[bse] = thisBc;
+        var view = Singleton<UIManager>.Instance.GetSingleUI(thisBc._UIType).GetComponent<BaseView>();
+        allBaseCon[view] = thisBc;
         if (!thisBCActive)
         {
-            bse.OnPause(thisBc);
+            view.OnPause(thisBc);
         }
         else
         {       
-            bse.OnEnter(thisBc);               
+            view.OnEnter(thisBc);               
         }
         if (nextBc != null)
         {
-            var b=Singleton<UIManager>.Instance.GetSingleUI(nextBc._UIType).GetComponent<BaseView>();
-            allBaseCon[b] = nextBc;
+            var nextView = Singleton<UIManager>.Instance.GetSingleUI(nextBc._UIType).GetComponent<BaseView>();
+            allBaseCon[nextView] = nextBc;
             allUIDic[nextBc._UIType.Name] = nextBc;
-            b.OnEnter(nextBc);
+            nextView.OnEnter(nextBc);
         }
     }
     
@@ -55,29 +55,29 @@ public class ContextManager  {
 
         if (nextBc != null)
         {
-            var cc= Singleton<UIManager>.Instance.GetSingleUI(nextBc._UIType).GetComponent<BaseView>();
-            allBaseCon[cc] = nextBc;
+            var nextView = Singleton<UIManager>.Instance.GetSingleUI(nextBc._UIType).GetComponent<BaseView>();
+            allBaseCon[nextView] = nextBc;
             allUIDic[nextBc._UIType.Name] = nextBc;
-            cc.OnEnter(nextBc);
+            nextView.OnEnter(nextBc);
         }
     }
     
     public void UIActive(BaseContext nextBc, Action act)
     {
-        var b = Singleton<UIManager>.Instance.GetSingleUI(nextBc._UIType).GetComponent<BaseView>();
-        allBaseCon[b] = nextBc;
+        var nextView = Singleton<UIManager>.Instance.GetSingleUI(nextBc._UIType).GetComponent<BaseView>();
+        allBaseCon[nextView] = nextBc;
         allUIDic[nextBc._UIType.Name] = nextBc;
-        b.OnEnter(nextBc);
-        b.Receive(act);
+        nextView.OnEnter(nextBc);
+        nextView.Receive(act);
     }
 
     public void UIActive(BaseContext nextBc, Action[] allAct)
     {
-        var b = Singleton<UIManager>.Instance.GetSingleUI(nextBc._UIType).GetComponent<BaseView>();
-        allBaseCon[b] = nextBc;
+        var nextView = Singleton<UIManager>.Instance.GetSingleUI(nextBc._UIType).GetComponent<BaseView>();
+        allBaseCon[nextView] = nextBc;
         allUIDic[nextBc._UIType.Name] = nextBc;
-        b.OnEnter(nextBc);
-        b.Receive(allAct);
+        nextView.OnEnter(nextBc);
+        nextView.Receive(allAct);
     }
 
     public BaseContext GetBaseContext(BaseView bv)
@@ -89,13 +89,13 @@ public class ContextManager  {
     /// Keys are copied first so OnPause can alter the dictionary without breaking the enumeration.
     /// </summary>
     public void ReConnectionUI() {
-        List<BaseView> LB = new List<BaseView>();
+        List<BaseView> views = new List<BaseView>();
         foreach (var item in allBaseCon.Keys) {
-            LB.Add(item);
+            views.Add(item);
         }
 
-        for (int i = 0; i < LB.Count; i++) {
-            LB[i].OnPause(allBaseCon[LB[i]]);
+        for (int i = 0; i < views.Count; i++) {
+            views[i].OnPause(allBaseCon[views[i]]);
         }
     }
 }

@@ -28,10 +28,10 @@ public class Enemy : MonoBehaviour, IBeHit
     private float tempDir;
     public bool IsMove { get; set; }
     /// <summary>
-    /// Called on a pass through the hoop. act1 receives the new local total, act2 the combo count,
-    /// and act2 is only called for combos above 1.
+    /// Called on a pass through the hoop. onScoreChanged receives the new local total, onCombo the combo count,
+    /// and onCombo is only called for combos above 1.
     /// </summary>
-    public void CircleBeHit(System.Action<int> act1, System.Action<int> act2)
+    public void CircleBeHit(System.Action<int> onScoreChanged, System.Action<int> onCombo)
     {
         isPlusScore = true;
 
@@ -80,12 +80,12 @@ public class Enemy : MonoBehaviour, IBeHit
         if (BasketBallGame.instance.IsAlone || !BasketBallGame.instance.IsRegist)
         {
             BasketBallGame.instance.LocalThisScore += BasketBallGame.instance.ScoreUnits;
-            act1(BasketBallGame.instance.LocalThisScore);
+            onScoreChanged(BasketBallGame.instance.LocalThisScore);
         }
 
         if (BasketBallGame.instance.ScoreUnits > 1)
         {
-            act2(BasketBallGame.instance.ScoreUnits);
+            onCombo(BasketBallGame.instance.ScoreUnits);
         }
         
         if (BasketBallGame.instance.IsRegist && !BasketBallGame.instance.IsAlone)

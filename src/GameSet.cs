@@ -54,7 +54,7 @@ public class GameSet
         List<Skin> skinItemBoll = new List<Skin>();
         List<Skin> skinItemCircle = new List<Skin>();
         List<Skin> skinItemWing = new List<Skin>();
-        List<Skin> skinItemOncWing = new List<Skin>();
+        List<Skin> skinItemDefault = new List<Skin>();
 
         int typeSkin = 0;
         foreach (var item in AppDatas.AllSkinDic.Keys)
@@ -65,7 +65,7 @@ public class GameSet
             // Keys ending in 001 are the default skins, unlocked and equipped from the start.
             if(int.Parse(item) % 1000 == 1)
             {
-                skinItemOncWing.Add(AppDatas.AllSkinDic[item]);
+                skinItemDefault.Add(AppDatas.AllSkinDic[item]);
             }
             if (typeSkin == 1)
             {
@@ -81,12 +81,12 @@ public class GameSet
             }
         }
 
-        for (int i = 0; i < skinItemOncWing.Count; i++)
+        for (int i = 0; i < skinItemDefault.Count; i++)
         {
-            skinItemOncWing[i].isUnLock = true;
-            skinItemOncWing[i].isOn = true;
+            skinItemDefault[i].isUnLock = true;
+            skinItemDefault[i].isOn = true;
             // One default per item type; a later duplicate type overwrites the earlier one.
-            allBeUsedSkinDic[skinItemOncWing[i].itemType] = skinItemOncWing[i];
+            allBeUsedSkinDic[skinItemDefault[i].itemType] = skinItemDefault[i];
         }
 
         allSkin["ball"] = skinItemBoll.ToArray();

@@ -568,9 +568,9 @@ public class GamingPanelView : BaseView
                 }
                 break;
             case "prepareGame":
-                var temp2 = IxvaTra.JsonHelper.Deserialize<PrepareGame>(response.content);
+                var prepareMsg = IxvaTra.JsonHelper.Deserialize<PrepareGame>(response.content);
                 // A sender that is not among the opponents gives null here and throws.
-                Player player = BasketBallGame.instance.MyData.Other.Find(o => temp2.UserID == o.UserId);
+                Player player = BasketBallGame.instance.MyData.Other.Find(o => prepareMsg.UserID == o.UserId);
                 player.Status = 1;
                 break;
         }
@@ -584,30 +584,30 @@ public class GamingPanelView : BaseView
             // In a two-player match the list is never reordered, so index 0 is always this client
             // and index 1 the opponent, matching the "My" and "Other" slots. A userId not in the
             // list gives -1 and the indexer throws.
-            int tempCount = allPlayerList.FindIndex(o => o.UserId == msg.userId);
-            allPlayerList[tempCount].ThisScore += msg.needPlus;
-            Debug.LogWarning("tempcount--->" + tempCount + "allPlayerList[tempcount].Name-->" + allPlayerList[tempCount].Name +
-                "allPlayerList[tempcount].ThisScore--->" + allPlayerList[tempCount].ThisScore);
-            twoPeopleAllGamingScoreTrans[tempCount].GetComponent<TwoPeopleHelp>().UpdateScore();
+            int playerIndex = allPlayerList.FindIndex(o => o.UserId == msg.userId);
+            allPlayerList[playerIndex].ThisScore += msg.needPlus;
+            Debug.LogWarning("tempcount--->" + playerIndex + "allPlayerList[tempcount].Name-->" + allPlayerList[playerIndex].Name +
+                "allPlayerList[tempcount].ThisScore--->" + allPlayerList[playerIndex].ThisScore);
+            twoPeopleAllGamingScoreTrans[playerIndex].GetComponent<TwoPeopleHelp>().UpdateScore();
         }
         else
         {//多人游戏,得到人物
             // Starts at 0, so a userId that matches nobody is treated like the top entry and only
             // slot 0 is refreshed.
-            int tempCount = 0;
+            int playerIndex = 0;
             for (int i = 0; i < allPlayerList.Count; i++)
             {
                 Debug.Log("i" + i);
                 if (allPlayerList[i].UserId == msg.userId)
                 {
-                    tempCount = i;
+                    playerIndex = i;
                     allPlayerList[i].ThisScore += msg.needPlus;
                     break;
                 }
             }
 
             //tempCount即当前人物的下标
-            if (tempCount == 0)//如果是第一个人,无需交换名次
+            if (playerIndex == 0)//如果是第一个人,无需交换名次
             {
                 multiPlayerAllGamingScoreTrans[0].GetComponent<MultiPeopleHelp>().ThisPlayer = allPlayerList[0];
                 return;
@@ -615,7 +615,7 @@ public class GamingPanelView : BaseView
             Player tempPlayer = null;
             // Each swap rebinds both affected slots, so every row keeps showing the player now at
             // that rank.
-            for (int i = tempCount; i > 0; i--)
+            for (int i = playerIndex; i > 0; i--)
             {
                 if (allPlayerList[i].ThisScore > allPlayerList[i - 1].ThisScore)
                 {

@@ -1,7 +1,7 @@
 /// <summary>
-/// A hoop the ball scores through: act1 gets the new local total, act2 the combo count.
+/// A hoop the ball scores through: onScoreChanged gets the new local total, onCombo the combo count.
 /// </summary>
 public interface IBeHit
 {
-    void CircleBeHit(System.Action<int> act1, System.Action<int> act2);
+    void CircleBeHit(System.Action<int> onScoreChanged, System.Action<int> onCombo);
 }

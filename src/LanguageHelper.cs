@@ -103,18 +103,18 @@ public class LanguageHelper
     /// </summary>
     private void SetDic()
     {
-        // Expects a TextAsset at Resources/AllJson/Language holding JSON shaped like TTT.
+        // Expects a TextAsset at Resources/AllJson/Language holding JSON shaped like LanguageTable.
         TextAsset txt = Resources.Load<TextAsset>("AllJson/Language");
 
         string str = txt.text;
 
-        TTT ttt = JsonUtility.FromJson<TTT>(str);
+        LanguageTable table = JsonUtility.FromJson<LanguageTable>(str);
 
-        for(int i= 0;i< ttt.All.Count ;i++)
+        for(int i= 0;i< table.All.Count ;i++)
         {
             // A repeated Key overwrites the earlier entry, so the last one in the file wins.
-            allNeedEn[ttt.All[i].Key] = ttt.All[i].English;
-            allNeedCN[ttt.All[i].Key] = ttt.All[i].Chinese;
+            allNeedEn[table.All[i].Key] = table.All[i].English;
+            allNeedCN[table.All[i].Key] = table.All[i].Chinese;
         }
     }
 
@@ -122,13 +122,13 @@ public class LanguageHelper
     /// Field names must match the JSON keys exactly for JsonUtility to fill them.
     /// </summary>
     [System.Serializable]
-    public class TTT
+    public class LanguageTable
     {
-        public List<TestJ> All;
+        public List<LanguageEntry> All;
     }
 
     [System.Serializable]
-    public class TestJ
+    public class LanguageEntry
     {
         public string Key;
         public string Chinese;

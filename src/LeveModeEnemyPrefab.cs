@@ -33,12 +33,12 @@ public class LeveModeEnemyPrefab : MonoBehaviour
         // otherwise the streak restarts at 1.
         LeveModeGamingData.hollowCount += LeveModeGamingData.iSScoreUnits ? 1 : 0;
         LeveModeGamingData.scoreUnits = LeveModeGamingData.iSScoreUnits ? LeveModeGamingData.scoreUnits + 1 : 1;
-        // Streaks 1 to 4 map to audio ids 4 to 7, and any longer streak stays on 8.
-        AudioData.AudioName num = (AudioData.AudioName)(LeveModeGamingData.scoreUnits == 1 ? 4 : LeveModeGamingData.scoreUnits == 2 ? 5 : LeveModeGamingData.scoreUnits == 3 ? 6 :
-            LeveModeGamingData.scoreUnits == 4 ? 7 : 8);
+        // Streaks 1 to 4 map to combo1 to combo4, and any longer streak stays on combo5.
+        AudioData.AudioName audioName = LeveModeGamingData.scoreUnits == 1 ? AudioData.AudioName.combo1 : LeveModeGamingData.scoreUnits == 2 ? AudioData.AudioName.combo2 : LeveModeGamingData.scoreUnits == 3 ? AudioData.AudioName.combo3 :
+            LeveModeGamingData.scoreUnits == 4 ? AudioData.AudioName.combo4 : AudioData.AudioName.combo5;
 
-        float vapor = LeveModeGamingData.scoreUnits <= 4 ? 0.5f : LeveModeGamingData.scoreUnits == 5 ? 0.6f : LeveModeGamingData.scoreUnits == 6 ? 0.7f : LeveModeGamingData.scoreUnits == 7 ? 0.5f : LeveModeGamingData.scoreUnits == 8 ? 0.6f : 0.7f;
-        AudioManager.PlayVoice(num, vapor);
+        float volume = LeveModeGamingData.scoreUnits <= 4 ? 0.5f : LeveModeGamingData.scoreUnits == 5 ? 0.6f : LeveModeGamingData.scoreUnits == 6 ? 0.7f : LeveModeGamingData.scoreUnits == 7 ? 0.5f : LeveModeGamingData.scoreUnits == 8 ? 0.6f : 0.7f;
+        AudioManager.PlayVoice(audioName, volume);
         AudioManager.PhoneShake();
         // The callback fires only for a streak of 2 or more, so a single hit shows no combo.
         if (LeveModeGamingData.scoreUnits > 1)

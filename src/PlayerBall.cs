@@ -183,11 +183,11 @@ public class PlayerBall : MonoBehaviour
 
 
 
-    void Wing(int a)
+    void Wing(int angle)
     {
         for (int i = 0; i < allWing.Length; i++)
         {
-            allWing[i].localRotation = Quaternion.Euler(0, 0, a);
+            allWing[i].localRotation = Quaternion.Euler(0, 0, angle);
         }
     }
 
@@ -283,14 +283,14 @@ public class PlayerBall : MonoBehaviour
             IsHitGameOver = true;
             BasketBallGame.instance.MySelfOver();
 
-            float i = 0;
+            float pushScale = 0;
             for (int k = 0; k < allWing.Length; k++)
             {
                 allWing[k].GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
 
                 // The wings get unequal opposite pushes (-20 and +30) so they fly apart.
-                i = k == 0 ? -1f : 1.5f;
-                allWing[k].GetComponent<Rigidbody2D>().AddForce(Vector2.right * 20f * i);
+                pushScale = k == 0 ? -1f : 1.5f;
+                allWing[k].GetComponent<Rigidbody2D>().AddForce(Vector2.right * 20f * pushScale);
 
             }
 

@@ -186,7 +186,7 @@ public class RoomPanelView : BaseView
             {
                 // Copies the loop index so each button callback keeps its own seat number instead
                 // of the loop's final value.
-                int temp = i;
+                int seat = i;
                 allOtherPlayerArray[i] = allOtherPlayerTrans.GetChild(i);
                 allOtherPlayerArray[i].gameObject.AddComponent<RoomIconHelper>();
 
@@ -194,16 +194,16 @@ public class RoomPanelView : BaseView
 
                 allOtherPlayerBeRemoveButtonArray[i] = allOtherPlayerArray[i].Find("Contour/Border").GetComponent<Button>();
                 allOtherPlayerShareRoomButtonArray[i] = allOtherPlayerArray[i].Find("Invite/AddPlayer").GetComponent<Button>();
-                allOtherPlayerBeRemoveButtonArray[i].onClick.AddListener(() => { ActiveRemoveBtn(temp); });
-                allOtherPlayerShareRoomButtonArray[i].onClick.AddListener(() => { ShareRoom(temp); });
+                allOtherPlayerBeRemoveButtonArray[i].onClick.AddListener(() => { ActiveRemoveBtn(seat); });
+                allOtherPlayerShareRoomButtonArray[i].onClick.AddListener(() => { ShareRoom(seat); });
 
                 allOtherPlayerRemoveButtonArray[i] = allOtherPlayerArray[i].Find("Remove").GetComponent<Button>();
                 allOtherPlayerRemoveButtonArray[i].onClick.AddListener(() =>
                     {
                         // Kicks the player by list position, so the seat order must still match
                         // MyData.Other when the button is pressed.
-                        Singleton<BaskBallNetMessage>.Instance.SendMsg("tick", BasketBallGame.instance.MyData.Other[temp].UserId);
-                        allOtherPlayerRemoveButtonArray[temp].gameObject.SetActive(false);
+                        Singleton<BaskBallNetMessage>.Instance.SendMsg("tick", BasketBallGame.instance.MyData.Other[seat].UserId);
+                        allOtherPlayerRemoveButtonArray[seat].gameObject.SetActive(false);
                     });
             }
             roomNumber = thisTrans.Find("RoomNumber/Text").GetComponent<Text>();
@@ -422,13 +422,13 @@ public class RoomPanelView : BaseView
             return;
         }
         // Switches between 1 (ready) and 2 (not ready).
-        int _isPrepare = BasketBallGame.instance.MyData.Self.Status == 1 ? 2 : 1;
-        Debug.Log("---status--->" + _isPrepare);
-        Singleton<BaskBallNetMessage>.Instance.SendMsg("echo", JsonHelper.Serialize(new Request_Echo() { type = "prepareGame", content = JsonHelper.Serialize(new PrepareGame() { UserID = data.Self.UserId, status = _isPrepare.ToString() }) }));
-        BasketBallGame.instance.MyData.Self.Status = _isPrepare;
-        Debug.Log(this + "------>status" + _isPrepare);
-        Debug.Log(_isPrepare == 1);
-        startBtnText.text = _isPrepare == 1 ? "取消准备" : "准  备";
+        int newStatus = BasketBallGame.instance.MyData.Self.Status == 1 ? 2 : 1;
+        Debug.Log("---status--->" + newStatus);
+        Singleton<BaskBallNetMessage>.Instance.SendMsg("echo", JsonHelper.Serialize(new Request_Echo() { type = "prepareGame", content = JsonHelper.Serialize(new PrepareGame() { UserID = data.Self.UserId, status = newStatus.ToString() }) }));
+        BasketBallGame.instance.MyData.Self.Status = newStatus;
+        Debug.Log(this + "------>status" + newStatus);
+        Debug.Log(newStatus == 1);
+        startBtnText.text = newStatus == 1 ? "取消准备" : "准  备";
         Debug.Log(startBtnText.text);
         UpdateMsg();
     }

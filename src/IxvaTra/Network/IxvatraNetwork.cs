@@ -370,14 +370,14 @@ namespace IxvaTra.Network {
         public Push_f_sync Deserialize(string content) {
             Push_f_sync ret = new Push_f_sync();
 
-            var _jArray = JsonHelper.Deserialize<List<string>>(content);
+            var entries = JsonHelper.Deserialize<List<string>>(content);
             // An empty array gives an empty datas list, not null.
             ret.datas = new List<f_sync_data>();
-            foreach (var _item in _jArray)
+            foreach (var entry in entries)
             {
                 // Entries keep the server's order, and one malformed entry makes the whole push
                 // fail.
-                ret.datas.Add(JsonHelper.Deserialize<f_sync_data>(_item));
+                ret.datas.Add(JsonHelper.Deserialize<f_sync_data>(entry));
             }
             return ret;
         }

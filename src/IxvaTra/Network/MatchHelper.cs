@@ -66,8 +66,8 @@ namespace IxvaTra.Network
                     Debug.Log(text);
                     if (callback != null)
                     {
-                        var matchData = JsonHelper.Deserialize<UserData>(text);
-                        callback(matchData);
+                        var userData = JsonHelper.Deserialize<UserData>(text);
+                        callback(userData);
                     }
                 }
                 else

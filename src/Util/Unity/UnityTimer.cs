@@ -70,13 +70,13 @@ namespace Util.Unity
         {
             // Counts down by frame time only while running, so Pause freezes the remaining time; a
             // Duration of zero or less skips the loop and reports 0 and finish on the first step.
-            float intervil = Duration;
-            while (intervil > 0)
+            float remaining = Duration;
+            while (remaining > 0)
             {
                 if (IsRunning)
                 {
-                    if (OnElaps != null) OnElaps.Invoke(intervil);
-                    intervil -= Time.deltaTime;
+                    if (OnElaps != null) OnElaps.Invoke(remaining);
+                    remaining -= Time.deltaTime;
                 }
                 yield return null;
             }
