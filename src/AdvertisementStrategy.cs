@@ -78,13 +78,13 @@ public class AdvertisementStrategy : IAndroidReceive
         }
         // Picks an interstitial about 80% of the time (rolls 1 to 8 out of 1 to 10). If the chosen
         // ad is not ready, it falls back to the other one.
-        bool isInterstitiwis = UnityEngine.Random.Range(1, 11) > 8 ? false : true;
+        bool isInterstitiwis = UnityEngine.Random.Range(1, 11) <= 8;
 
         bool isInterstitiwisReady = UnityRecive.Jo.Call<bool>("InterstitiwisHasReady");
         bool isShortVideoReady = UnityRecive.Jo.Call<bool>("ShortVideoHasReady");
 
 
-        if (isInterstitiwis && isInterstitiwisReady != false)
+        if (isInterstitiwis && isInterstitiwisReady)
         {
             UnityRecive.Jo.Call("PlayInterstitiwis");
         }
@@ -101,7 +101,7 @@ public class AdvertisementStrategy : IAndroidReceive
 
     private void PlayDieAdvertisement()
     {
-        bool isInterstitiwis = UnityEngine.Random.Range(1, 11) > 8 ? false : true;
+        bool isInterstitiwis = UnityEngine.Random.Range(1, 11) <= 8;
         Debug.Log("isInterstitiwis-------->");
         Debug.LogWarning(isInterstitiwis);
 
@@ -109,7 +109,7 @@ public class AdvertisementStrategy : IAndroidReceive
         bool isShortVideoReady = UnityRecive.Jo.Call<bool>("ShortVideoHasReady");
 
 
-        if (isInterstitiwis && isInterstitiwisReady != false)
+        if (isInterstitiwis && isInterstitiwisReady)
         {
             UnityRecive.Jo.Call("PlayInterstitiwis");
         }

@@ -440,11 +440,10 @@ public class AllLeveGamingPanel : MonoBehaviour
                 {
                     for (int i = 0; i < allBg.Length; i++)
                     {
-                        Vector3 v3 = allBg[i].localPosition;
                         // A background more than 1125 units (750 + 375) behind the player jumps
                         // 2220 units ahead (three 750-wide tiles less 30 overlap), so the three
                         // tiles loop.
-                        if (v3.x <= LeveModeGamingData.leveModelPlayerTrans.localPosition.x - 750f - 375f)
+                        if (allBg[i].localPosition.x <= LeveModeGamingData.leveModelPlayerTrans.localPosition.x - 750f - 375f)
                         {
                             allBg[i].localPosition = new Vector2(allBg[i].localPosition.x + 2250f - 30f, 0f);
                         }

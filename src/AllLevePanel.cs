@@ -78,11 +78,9 @@ public class AllLevePanel : MonoBehaviour
                 GameObject leve = Instantiate(levePrefab.gameObject);
                 leve.transform.localScale = Vector3.one;
                 leve.transform.localPosition = Vector3.zero;
-                // The copy keeps each closure bound to its own index.
-                int m = i;
-                leve.GetComponent<LevePrefab>().Set(allLevelPanelTips, this,allSingleLvConfigList[m]);
-                leve.transform.Find("LeveNumber").GetComponent<Text>().text = allSingleLvConfigList[m].lv.ToString();
-                leve.transform.Find("BGLock").gameObject.SetActive(!allSingleLvConfigList[m].isUnLocking);
+                leve.GetComponent<LevePrefab>().Set(allLevelPanelTips, this,allSingleLvConfigList[i]);
+                leve.transform.Find("LeveNumber").GetComponent<Text>().text = allSingleLvConfigList[i].lv.ToString();
+                leve.transform.Find("BGLock").gameObject.SetActive(!allSingleLvConfigList[i].isUnLocking);
                 leve.SetActive(true);
                 // Parented last, after setup, so the grid layout positions the button.
                 leve.transform.SetParent(gridLayoutGroup, false);

@@ -8,8 +8,7 @@ public class AndroidReceiver:UnityEngine.MonoBehaviour  {
 			if(_Inst == null){
 				// Created on first access; by-name messages must target this object name.
 				UnityEngine.GameObject go = new UnityEngine.GameObject("AndroidReceiver");
-				AndroidReceiver aRec = go.AddComponent<AndroidReceiver>();
-				_Inst = aRec;
+				_Inst = go.AddComponent<AndroidReceiver>();
 			}
 			return _Inst;
 		}

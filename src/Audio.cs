@@ -10,8 +10,7 @@ public class Audio : MonoBehaviour {
     public void PlayAudio(AudioClip clip,float v)
     {
         gameObject.SetActive(true);
-        IEnumerator tempIE = PlayAu(clip, v);
-        StartCoroutine(tempIE);
+        StartCoroutine(PlayAu(clip, v));
     }
 	/// <summary>
 	/// Puts itself back into the pool through PushAct once the clip ends. PushAct is cleared so it

@@ -136,8 +136,8 @@ public class BasketBallGame : MonoBehaviour {
         // exists.
         Singleton<BaskBallNetMessage>.Instance.ConnectRespAct += NetworkRespConn;
         Singleton<BaskBallNetMessage>.Instance.BreakLinePanelAct += BreakLinePanelEvent;
-        Gaming2DActiveTrue = ((Action)transform.Find("Gaming2D").GetComponent<Gaming2D>().OnEnter);
-        Gaming2DActiveFalse = ((Action)transform.Find("Gaming2D").GetComponent<Gaming2D>().OnPush);
+        Gaming2DActiveTrue = transform.Find("Gaming2D").GetComponent<Gaming2D>().OnEnter;
+        Gaming2DActiveFalse = transform.Find("Gaming2D").GetComponent<Gaming2D>().OnPush;
         Init();
         SetInit();
     }
@@ -229,7 +229,7 @@ public class BasketBallGame : MonoBehaviour {
         }
         // Passes as soon as the connection is up, the break-line flag clears, or the player backs
         // out.
-        yield return new WaitUntil(() => IsCon || !isBreakLine || isClickBack != false);
+        yield return new WaitUntil(() => IsCon || !isBreakLine || isClickBack);
         if (IsCon) {
             Singleton<BaskBallNetMessage>.Instance.SendMsg("login", JsonHelper.Serialize(new Request_Login { userId = MyData.Self.UserId, token = MyData.Self.Token }));
         }

@@ -23,7 +23,7 @@ public class Enemy : MonoBehaviour, IBeHit
     private int dir;
 
     public bool isPlusScore;
-    public float angle = 1e-45f;
+    public float angle = float.Epsilon;
     private Transform playerBallTrans;
     private float tempDir;
     public bool IsMove { get; set; }
@@ -213,7 +213,7 @@ public class Enemy : MonoBehaviour, IBeHit
             allThisColliders[i].offset = Vector2.zero;
         }
         isPlusScore = false;
-        circlr.transform.localPosition = Vector3.zero;
+        circlr.localPosition = Vector3.zero;
         ColliderActive(true);
 
         circlr.gameObject.SetActive(true);

@@ -124,8 +124,7 @@ public class Gaming2D : MonoBehaviour
     private void IsFirstTimeTipsActive()
     {
         // Tips show only for the first three games (gameTimes 0, 1 and 2).
-        bool isActive = BasketBallGame.instance.gameTimes >= 3 ? false : true;
-        firstTimeTips.gameObject.SetActive(isActive);
+        firstTimeTips.gameObject.SetActive(BasketBallGame.instance.gameTimes < 3);
     }
 
     private void FixedUpdate()

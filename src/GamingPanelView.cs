@@ -102,8 +102,7 @@ public class GamingPanelView : BaseView
             LanguageHelper.SetLanguage(allNeed);
             for (int i = 0; i < allNewRecord.Length; i++)
             {
-                Sprite temp = Resources.Load<Sprite>("Texture/" + (BasketBallGame.instance.mySet.language == "Chinese" ? i.ToString() + "1" : i.ToString() + "2"));
-                allNewRecord[i].GetComponent<Image>().sprite = temp;
+                allNewRecord[i].GetComponent<Image>().sprite = Resources.Load<Sprite>("Texture/" + (BasketBallGame.instance.mySet.language == "Chinese" ? i.ToString() + "1" : i.ToString() + "2"));
             }
             language = BasketBallGame.instance.mySet.language;
         }
@@ -224,8 +223,7 @@ public class GamingPanelView : BaseView
 
             for (int i = 1; i <= 2; i++)
             {
-                string temp = i == 1 ? "My" : "Other";
-                twoPeopleAllGamingScoreTrans[i - 1] = twoPeopleGamingScore.transform.Find(temp);
+                twoPeopleAllGamingScoreTrans[i - 1] = twoPeopleGamingScore.transform.Find(i == 1 ? "My" : "Other");
                 twoPeopleAllGamingScoreTrans[i - 1].gameObject.AddComponent<TwoPeopleHelp>();
                 twoPeopleResultAllScoreTrans[i - 1] = twoPeopleAllScore.Find(i.ToString());
                 twoPeopleResultAllScoreTrans[i - 1].gameObject.AddComponent<ScoreIconMsg>();
@@ -373,8 +371,7 @@ public class GamingPanelView : BaseView
                     multiPlayerAllGamingScoreTrans[i].Find("Score").GetComponent<Text>().text = "0";
                     if (i < allPlayerList.Count)
                     {
-                        Player tempPlayer = allPlayerList[i];
-                        multiPlayerAllGamingScoreTrans[i].GetComponent<MultiPeopleHelp>().ThisPlayer = tempPlayer;
+                        multiPlayerAllGamingScoreTrans[i].GetComponent<MultiPeopleHelp>().ThisPlayer = allPlayerList[i];
                     }
                 }
             }
@@ -539,8 +536,7 @@ public class GamingPanelView : BaseView
                 break;
             case "enemyState":
                 Debug.Log(response.content);
-                var temp = IxvaTra.JsonHelper.Deserialize<Dictionary<int, AllEnemyState>>(response.content);
-                BasketBallGame.instance._EnemyManager.allEnemysDic = temp;
+                BasketBallGame.instance._EnemyManager.allEnemysDic = IxvaTra.JsonHelper.Deserialize<Dictionary<int, AllEnemyState>>(response.content);
                 break;
             // Only the first invite is kept. The popup shows only if this player has already
             // finished; otherwise the flag just changes the result button to "accept invite".
@@ -672,9 +668,8 @@ public class GamingPanelView : BaseView
 
                 for (int i = 0; i < 2; i++)
                 {
-                    int temp = i;
-                    twoPeopleResultAllScoreTrans[temp].GetComponent<ScoreIconMsg>().ThisPlayer = allPlayerList[temp];
-                    Debug.LogWarning("allPlayerList[temp].Name-->" + allPlayerList[temp].Name + "---allPlayerList[temp].ThisScore--->" + allPlayerList[temp].ThisScore);
+                    twoPeopleResultAllScoreTrans[i].GetComponent<ScoreIconMsg>().ThisPlayer = allPlayerList[i];
+                    Debug.LogWarning("allPlayerList[temp].Name-->" + allPlayerList[i].Name + "---allPlayerList[temp].ThisScore--->" + allPlayerList[i].ThisScore);
                 }
                 // The winner badge is shown only when no player is still playing; until then the
                 // title reads as waiting for results.

@@ -106,9 +106,7 @@ public class LanguageHelper
         // Expects a TextAsset at Resources/AllJson/Language holding JSON shaped like LanguageTable.
         TextAsset txt = Resources.Load<TextAsset>("AllJson/Language");
 
-        string str = txt.text;
-
-        LanguageTable table = JsonUtility.FromJson<LanguageTable>(str);
+        LanguageTable table = JsonUtility.FromJson<LanguageTable>(txt.text);
 
         for(int i= 0;i< table.All.Count ;i++)
         {

@@ -117,9 +117,7 @@ public class PlayerBall : MonoBehaviour
     {
         // Started by name so GameOver can stop it by the same name.
         StartCoroutine("IEGameStar");
-        AudioData.AudioName ran = AudioData.AudioName.gamestar;
-
-        AudioManager.PlayVoice(ran, 0.5f);
+        AudioManager.PlayVoice(AudioData.AudioName.gamestar, 0.5f);
 
     }
 
@@ -263,7 +261,7 @@ public class PlayerBall : MonoBehaviour
         isEffectCreat = true;
         removeEffect = delegate
         {
-            Destroy(go.gameObject);
+            Destroy(go);
             isEffectCreat = false;
             removeEffect = null;
         };

@@ -85,7 +85,7 @@ public class RoomIconHelper : MonoBehaviour
             thisName.text = _thisPlayer.Name;
             isNameCreat = true;
         }
-        yield return new WaitUntil(() => { bool a = true; return isNameCreat ==a; });
+        yield return new WaitUntil(() => isNameCreat);
         // The final assignment runs only once a sprite is present, so the avatar shows after a
         // late download.
         yield return new WaitUntil(() => { return _thisPlayer.myIconSprite !=null; });

@@ -323,7 +323,7 @@ public class RoomPanelView : BaseView
             isNameCreat = true;
         }
         // Goes on once the name is shown, known on entry or filled in by the profile request.
-        yield return new WaitUntil(() => { bool a = true; return isNameCreat == a; });
+        yield return new WaitUntil(() => isNameCreat);
         // Waits for the portrait download from GetHead before setting the image and border colour.
         yield return new WaitUntil(() => { return BasketBallGame.instance.MyData.Other[oWer].myIconSprite != null; });
 
@@ -393,8 +393,7 @@ public class RoomPanelView : BaseView
             if (data.Other[i].Status != 1)
             {
                 Debug.LogError("玩家" + data.Other[i].UserId + "未准备");
-                string str = "还有玩家没有准备!";
-                StartCoroutine(PlayerNotReady(str));
+                StartCoroutine(PlayerNotReady("还有玩家没有准备!"));
                 return;
             }
         }
@@ -481,7 +480,6 @@ public class RoomPanelView : BaseView
             return;
         }
 
-        var data = BasketBallGame.instance.MyData;
         Init();
     }
     void ShareResponAct(string obj)

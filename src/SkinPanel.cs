@@ -88,8 +88,8 @@ public class SkinPanel : MonoBehaviour
         // Each enter resets the view to the first tab, with the line and grid shown only there.
         for (int i = 0; i < allToggleTrans.childCount; i++)
         {
-            toggles[i].GetComponent<Toggle>().isOn = (i == 0) ? true : false;
-            toggles[i].Find("Line").gameObject.SetActive((i == 0) ? true : false);
+            toggles[i].GetComponent<Toggle>().isOn = i == 0;
+            toggles[i].Find("Line").gameObject.SetActive(i == 0);
             toggles[i].Find("AllSkin/GridLayoutGroup").gameObject.SetActive(i == 0);
         }
         skinPanelTipsTrans.gameObject.SetActive(false);
@@ -103,7 +103,7 @@ public class SkinPanel : MonoBehaviour
         {
             for (int i = 0; i < allSkin[itemType].Length; i++)
             {
-                tempGameObject = Instantiate(skinPrefab) as GameObject;
+                tempGameObject = Instantiate(skinPrefab);
                 tempGameObject.transform.localScale = Vector3.one;
                 Skin tempSkin = allSkin[itemType][i];
                 SkinPrefab tempSkinPrefab = tempGameObject.GetComponent<SkinPrefab>();

@@ -16,15 +16,13 @@ namespace IxvaTra
 		/// <param name="className">类名</param>
 		/// <returns></returns>
 		public static AndroidJavaClass GetJavaClass(string className){
-			AndroidJavaClass jc = new AndroidJavaClass(className);
-			return jc;
+			return new AndroidJavaClass(className);
 		}
 
 
 		public static AndroidJavaObject GetJavaObject(AndroidJavaClass jc, string objectName){
 			// Reads a static field of the Java class by name; it does not call a method.
-			var jo = jc.GetStatic<AndroidJavaObject>(objectName);
-			return jo;
+			return jc.GetStatic<AndroidJavaObject>(objectName);
 		}
 
 	

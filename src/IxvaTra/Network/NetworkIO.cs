@@ -163,7 +163,7 @@ namespace IxvaTra.Network
             var mapQuery = new Dictionary<string, string>();
             mapQuery.Add("appKey", AppKey);
             mapQuery.Add("appSecret", AppSecret);
-            var socket = IO.Socket(URI, new IO.Options
+            return IO.Socket(URI, new IO.Options
             {
                 Query = mapQuery,
                 ForceNew = true,
@@ -171,7 +171,6 @@ namespace IxvaTra.Network
                 Reconnection = false,
                 Timeout = Timeout,
             });
-            return socket;
         }
 
         private void RegisterEvents(Socket socket)
