@@ -80,7 +80,7 @@ public class AdsPanel : BaseView
                 if (allAct.Length > 1)
                 {
                     //通知Umeng接口
-                    NotificationManager.Notify("UmengHelperEvent_AdsPanelDisplayAds", null);
+                    NotificationManager.Notify(GameAgentEvent.AdsPanelDisplayAds, null);
                     allAct[2]();
                 }
                 // Sets isPlay so that the countdown stops and does not also report a game over.

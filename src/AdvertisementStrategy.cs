@@ -149,7 +149,7 @@ public class AdvertisementStrategy : IAndroidReceive
 
         Action[] act = new Action[] { resurgenceGame, onClosed, changeResurgence };
 
-        NotificationManager.Notify("UmengHelperEvent_AdsPanelShow", null);
+        NotificationManager.Notify(GameAgentEvent.AdsPanelShow, null);
         Singleton<ContextManager>.Instance.UIActive(new BaseContext(UIType.AdsPanel), act);
 
     }
@@ -158,7 +158,7 @@ public class AdvertisementStrategy : IAndroidReceive
     {
         switch (androidReceiveData.androidType)
         {
-            case "InterstitiwisResp":
+            case AndroidType.InterstitiwisResp:
 
                 Debug.Log("------------>插屏回调");
 
@@ -170,7 +170,7 @@ public class AdvertisementStrategy : IAndroidReceive
                     PlayResurgenceAdvertisement();
 
                 break;
-            case "ShortVideoResp":
+            case AndroidType.ShortVideoResp:
 
                 Debug.Log("------------>短视频回调");
 
@@ -180,7 +180,7 @@ public class AdvertisementStrategy : IAndroidReceive
                     PlayResurgenceAdvertisement();
                 break;
 
-            case "LongVideoResp":
+            case AndroidType.LongVideoResp:
 
                 Debug.Log("------------>长视频回调");
 

@@ -168,19 +168,19 @@ public class BaskBallNetMessage : INetworkIOMessageListener
             {
                 switch (msgType)
                 {
-                    case "connect":
+                    case NetworkIOEventType.connect:
                         // Callbacks without a null check throw if unset; the catch below logs the
                         // error.
                         ConnectRespAct(msgContent);
                         break;
-                    case "disconnect":
+                    case NetworkIOEventType.disconnect:
                         BasketBallGame.instance.IsCon = false;
                         BreakLinePanelAct();
                         break;
-                    case "register":
+                    case NetworkIOEventType.register:
                         RegisterRespAct(msgContent);
                         break;
-                    case "login":
+                    case NetworkIOEventType.login:
                         Debug.Log(this + "<----------------------------------------------->" + msgType + " " + msgContent);
                         // A login reply means the line is back, so the break-line flag is cleared.
                         BasketBallGame.instance.isBreakLine = false;
@@ -189,38 +189,38 @@ public class BaskBallNetMessage : INetworkIOMessageListener
                             LoginRespAct(msgContent);
                         }
                         break;
-                    case "create_rst":
+                    case NetworkIOEventType.create_rst:
                         if (CreatRoomRespAct != null)
                         {
                             CreatRoomRespAct(msgContent);
                         }
                         break;
-                    case "join_rst":
+                    case NetworkIOEventType.join_rst:
                         if (JoinRoomRespAct == null)
                         {
                             return;
                         }
                         JoinRoomRespAct(msgContent);
                         break;
-                    case "leave_rst":
+                    case NetworkIOEventType.leave_rst:
                         LeaveRoomRespAct(msgContent);
                         break;
-                    case "stop_rst":
+                    case NetworkIOEventType.stop_rst:
                         StopJoinRoomRespAct(msgContent);
                         break;
-                    case "echo":
+                    case NetworkIOEventType.echo:
                         OtherSendMsgRespAct(msgContent);
                         break;
-                    case "plist":
+                    case NetworkIOEventType.plist:
                         RoomDataUpdateRespAct(msgContent);
                         break;
-                    case "online":
+                    case NetworkIOEventType.online:
                         UnityEngine.Debug.Log("Check, BaskBallNetMessage.Handle, NetworkIOEventType.online, content: " + msgContent);
                         break;
-                    case "p2p":
+                    case NetworkIOEventType.p2p:
                         UnityEngine.Debug.Log("Check, BaskBallNetMessage.Handle, NetworkIOEventType.p2p, content: " + msgContent);
                         break;
-                    case "tick_room":
+                    case NetworkIOEventType.tick_room:
                         UnityEngine.Debug.Log("Check, BaskBallNetMessage.Handle, NetworkIOEventType.p2p, content: " + msgContent);
                         BeTick();
                         break;

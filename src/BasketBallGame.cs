@@ -231,7 +231,7 @@ public class BasketBallGame : MonoBehaviour {
         // out.
         yield return new WaitUntil(() => IsCon || !isBreakLine || isClickBack);
         if (IsCon) {
-            Singleton<BaskBallNetMessage>.Instance.SendMsg("login", JsonHelper.Serialize(new Request_Login { userId = MyData.Self.UserId, token = MyData.Self.Token }));
+            Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.login, JsonHelper.Serialize(new Request_Login { userId = MyData.Self.UserId, token = MyData.Self.Token }));
         }
         if (!isClickBack) {
             yield return new WaitUntil(() => IsCon && !isBreakLine);
@@ -299,7 +299,7 @@ public class BasketBallGame : MonoBehaviour {
 
         //每局的开始调用统计
         Debug.Log("Check, UmengHelperEvent_GameStart");
-        NotificationManager.Notify("UmengHelperEvent_GameStart");
+        NotificationManager.Notify(GameAgentEvent.GameStart);
     }
 
     public void ReStart() {
@@ -312,13 +312,13 @@ public class BasketBallGame : MonoBehaviour {
 
         //每局的开始调用统计
         Debug.Log("Check, UmengHelperEvent_GamePlayerReborn");
-        NotificationManager.Notify("UmengHelperEvent_GamePlayerReborn");
+        NotificationManager.Notify(GameAgentEvent.GameRestart);
     }
     #endregion
 
     public void SendMyselfOver() {
-        Singleton<BaskBallNetMessage>.Instance.SendMsg("echo", JsonHelper.Serialize(new Request_Echo {
-            type = "playerOver",
+        Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.echo, JsonHelper.Serialize(new Request_Echo {
+            type = UserDefinedType.playerOver,
             content = MyData.Self.UserId
         }));
     }
@@ -334,7 +334,7 @@ public class BasketBallGame : MonoBehaviour {
             return;
         }
         IsSelfOver = true;
-        NotificationManager.Notify("UmengHelperEvent_GameEnd");
+        NotificationManager.Notify(GameAgentEvent.GameEnd);
         AudioManager.PlayVoice(AudioData.AudioName.gameover, 0.5f);
         PlayerBall.instance.GameOver();
         if (IsAlone || !IsRegist) {//处于断网状态 || 根本没有登录过
@@ -384,7 +384,7 @@ public class BasketBallGame : MonoBehaviour {
     void OtherSendMsgToMe(string obj) {
         Response_Echo echo = JsonHelper.Deserialize<Response_Echo>(obj);
         switch (echo.type) {
-            case "playerOver":
+            case UserDefinedType.playerOver:
                 Debug.Log("BasketBallGame,OtherSendMsgToMe，UserDefinedType.playerOver-------->>>playerOver");
                 for (int i = 0; i < MyData.Other.Count; i++) {
                     if (MyData.Other[i].UserId == echo.content) {

@@ -94,9 +94,9 @@ public class Enemy : MonoBehaviour, IBeHit
             // The record is checked against the server-side score plus this hoop's points before
             // the plus-score echo is sent.
             BasketBallGame.instance.CreatNewRecord(BasketBallGame.instance.MyData.Self.ThisScore + BasketBallGame.instance.ScoreUnits);
-            Singleton<BaskBallNetMessage>.Instance.SendMsg("echo_all", IxvaTra.JsonHelper.Serialize(new IxvaTra.Network.Request_Echo
+            Singleton<BaskBallNetMessage>.Instance.SendMsg(IxvaTra.Network.NetworkIOEmitType.echo_all, IxvaTra.JsonHelper.Serialize(new IxvaTra.Network.Request_Echo
             {
-                type = "playerPlusScore",
+                type = UserDefinedType.playerPlusScore,
                 content = IxvaTra.JsonHelper.Serialize(new PlusScore
                 {
                     userId = BasketBallGame.instance.MyData.Self.UserId,

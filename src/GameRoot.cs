@@ -70,7 +70,7 @@ public class GameRoot : MonoBehaviour, ISystemInteractorMessageHandler
 
 
         //通知Umeng接口
-        NotificationManager.Notify("UmengHelperEvent_Initialze", null);
+        NotificationManager.Notify(GameAgentEvent.Initialze, null);
     }
     #endregion
 
@@ -121,7 +121,7 @@ public class GameRoot : MonoBehaviour, ISystemInteractorMessageHandler
             if (InteractionCode.Succeed(msg.Code))
             {
                 //通知Umeng接口
-                NotificationManager.Notify("UmengHelperEvent_ShareEnd", null);
+                NotificationManager.Notify(GameAgentEvent.ShareEnd, null);
             }
         }
         if (data.Type == InteractionType.Push_Share)
@@ -154,7 +154,7 @@ public class GameRoot : MonoBehaviour, ISystemInteractorMessageHandler
                             BasketBallGame.instance.ShareLoginAct = () =>
                             {
                                 Debug.Log("暂存事件有没有执行");
-                                Singleton<BaskBallNetMessage>.Instance.SendMsg("join", IxvaTra.JsonHelper.Serialize<Request_JoinRoom>(new IxvaTra.Network.Request_JoinRoom
+                                Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.join, IxvaTra.JsonHelper.Serialize<Request_JoinRoom>(new IxvaTra.Network.Request_JoinRoom
                                 {
                                     roomId = msg.RoomId,
                                     pwd = string.Empty,

@@ -140,16 +140,16 @@ public class Gaming2D : MonoBehaviour
         Response_Echo response = JsonHelper.Deserialize<Response_Echo>(obj);
         switch (response.type)
         {
-                case "startGame":
+                case UserDefinedType.startGame:
                     firstTimeTips.gameObject.SetActive(false);
                     break;
-                case "playerPos":
+                case UserDefinedType.playerPos:
                     PlayerPos playerPos = JsonHelper.Deserialize<PlayerPos>(response.content);
                     // Only the target is stored here; Update eases the icon toward it, so late or
                     // missing packets leave the icon still approaching the last known point.
                     allOtherPlayerPosDic[playerPos.UserId] = playerPos.GetPos();
                     break;
-                case "playerOver":
+                case UserDefinedType.playerOver:
                     allOtherPlayerTransDic[response.content].gameObject.SetActive(false);
                     break;
         }
@@ -193,7 +193,7 @@ public class Gaming2D : MonoBehaviour
             Vector3 pos = myPlayer.position;
             // The position is sent as JSON nested in the content string of an echo request, which
             // OtherSendMsgToMe unpacks on the other side.
-            Singleton<BaskBallNetMessage>.Instance.SendMsg("echo", JsonHelper.Serialize(new Request_Echo { type = "playerPos", content = JsonHelper.Serialize(new PlayerPos {UserId = BasketBallGame.instance.MyData.Self.UserId.ToString(),vx = pos.x,vy = pos.y,vz = pos.z}) }));
+            Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.echo, JsonHelper.Serialize(new Request_Echo { type = UserDefinedType.playerPos, content = JsonHelper.Serialize(new PlayerPos {UserId = BasketBallGame.instance.MyData.Self.UserId.ToString(),vx = pos.x,vy = pos.y,vz = pos.z}) }));
         }
     }
 

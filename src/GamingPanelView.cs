@@ -259,7 +259,7 @@ public class GamingPanelView : BaseView
                     content = "今天手感超级棒，快来挑战我吧";
                 }
 
-                NotificationManager.Notify("UmengHelperEvent_ShareStart", new ShareData() { type = ShareType.Score });
+                NotificationManager.Notify(GameAgentEvent.ShareStart, new ShareData() { type = ShareType.Score });
 
                 SystemInteractor.Inst.Send(new InteractionData
  {
@@ -279,13 +279,13 @@ public class GamingPanelView : BaseView
             multiPlayerBackToHomeBtn.onClick.AddListener(() =>
             {
                 IsHomeBtnClicked = true;
-                BaskBallNetMessage.Instance.SendMsg("leave", string.Empty);
+                BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.leave, string.Empty);
             });
             twoPeopleBackToHomeBtn.onClick.RemoveAllListeners();
             twoPeopleBackToHomeBtn.onClick.AddListener(() =>
             {
                 IsHomeBtnClicked = true;
-                BaskBallNetMessage.Instance.SendMsg("leave", string.Empty);
+                BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.leave, string.Empty);
             });
 
             rejectInviteBtn.onClick.RemoveAllListeners();
@@ -381,10 +381,10 @@ public class GamingPanelView : BaseView
             if (BasketBallGame.instance.MyData.IsHomeOwner)
             {
                 StartCoroutine("IETimeDown");
-                BaskBallNetMessage.Instance.SendMsg("echo_all",
+                BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.echo_all,
                     IxvaTra.JsonHelper.Serialize(new Request_Echo
                     {
-                        type = "enemyState",
+                        type = UserDefinedType.enemyState,
                         content = IxvaTra.JsonHelper.Serialize(BasketBallGame.instance._EnemyManager.allEnemysDic)
                     }));
             }
@@ -398,7 +398,7 @@ public class GamingPanelView : BaseView
         if (isBeTick)
         {
             IsHomeBtnClicked = true;
-            BaskBallNetMessage.Instance.SendMsg("leave", string.Empty);
+            BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.leave, string.Empty);
             return;
         }
         GameData tempGameData = BasketBallGame.instance.MyData;
@@ -407,9 +407,9 @@ public class GamingPanelView : BaseView
         // accepts that invite instead.
         if (IsHavePeopleAgain == false)
         {
-            BaskBallNetMessage.Instance.SendMsg("echo", JsonHelper.Serialize(new Request_Echo
+            BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.echo, JsonHelper.Serialize(new Request_Echo
             {
-                type = "againGame",
+                type = UserDefinedType.againGame,
                 content = BasketBallGame.instance.MyData.Self.UserId
             }));
         }
@@ -417,7 +417,7 @@ public class GamingPanelView : BaseView
         // Owner reopens the room so others can join again.
         if (tempGameData.IsHomeOwner == true)
         {
-            BaskBallNetMessage.Instance.SendMsg("open_join", string.Empty);
+            BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.open_join, string.Empty);
         }
 
     }
@@ -482,7 +482,7 @@ public class GamingPanelView : BaseView
                     "echo",
                     IxvaTra.JsonHelper.Serialize(new Request_Echo
                     {
-                        type = "timeDown",
+                        type = UserDefinedType.timeDown,
                         content = tempCount.ToString()
                     }));
                 }
@@ -498,7 +498,7 @@ public class GamingPanelView : BaseView
                     "echo_all",
                     IxvaTra.JsonHelper.Serialize(new Request_Echo
                     {
-                        type = "startGame",
+                        type = UserDefinedType.startGame,
                         content = "0"
                     }));
         }
@@ -523,24 +523,24 @@ public class GamingPanelView : BaseView
         Response_Echo response = IxvaTra.JsonHelper.Deserialize<Response_Echo>(obj);
         switch (response.type)
         {//倒计时类型
-            case "timeDown":
+            case UserDefinedType.timeDown:
                 timeDown.text = response.content;
                 break;
-            case "startGame":
+            case UserDefinedType.startGame:
                 timeDown.gameObject.SetActive(false);
                 BasketBallGame.instance.StartGame();
                 break;
-            case "playerPlusScore":
+            case UserDefinedType.playerPlusScore:
                 var responseData = IxvaTra.JsonHelper.Deserialize<PlusScore>(response.content);
                 UpdateRankingList(responseData);
                 break;
-            case "enemyState":
+            case UserDefinedType.enemyState:
                 Debug.Log(response.content);
                 BasketBallGame.instance._EnemyManager.allEnemysDic = IxvaTra.JsonHelper.Deserialize<Dictionary<int, AllEnemyState>>(response.content);
                 break;
             // Only the first invite is kept. The popup shows only if this player has already
             // finished; otherwise the flag just changes the result button to "accept invite".
-            case "againGame"://玩家再来一局
+            case UserDefinedType.againGame://玩家再来一局
                 if (IsHavePeopleAgain)
                 {
                     return;
@@ -563,11 +563,11 @@ public class GamingPanelView : BaseView
                     havePeopleAgain.gameObject.SetActive(true);
                 }
                 break;
-            case "prepareGame":
+            case UserDefinedType.prepareGame:
                 var prepareMsg = IxvaTra.JsonHelper.Deserialize<PrepareGame>(response.content);
                 // A sender that is not among the opponents gives null here and throws.
                 Player player = BasketBallGame.instance.MyData.Other.Find(o => prepareMsg.UserID == o.UserId);
-                player.Status = 1;
+                player.Status = Player.ePlayerStatus.Ready;
                 break;
         }
     }
@@ -645,7 +645,7 @@ public class GamingPanelView : BaseView
         lastResult.gameObject.SetActive(true);
         againBtn.gameObject.SetActive(false);
         shareBtn.gameObject.SetActive(false);
-        NotificationManager.Notify("UmengHelperEvent_MultipStatisPanelShow", null);
+        NotificationManager.Notify(GameAgentEvent.MultipStatisPanelShow, null);
         Debug.Log("----->>>>>>>>>>>>>>----------------HavePlayerOver");
         // Result panels are used only in registered, non-solo matches with a filled player list.
         // Every other case counts as a solo death and goes through the advert revive flow.
@@ -803,7 +803,7 @@ public class GamingPanelView : BaseView
             BasketBallGame.instance.MyData.IsCreatRoomDo = false;
             BasketBallGame.instance.MyData.IsJoinRoomDo = true;
             BaskBallNetMessage.Instance.ChangePanelRespAct += NetworkRespChangePanel;
-            BaskBallNetMessage.Instance.SendMsg("join", IxvaTra.JsonHelper.Serialize(new Request_JoinRoom()
+            BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.join, IxvaTra.JsonHelper.Serialize(new Request_JoinRoom()
             {
                 roomId = obj,
                 pwd = string.Empty

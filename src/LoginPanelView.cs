@@ -228,7 +228,7 @@ public class LoginPanelView : BaseView
                 BasketBallGame.instance.MyData.IsCreatRoomDo = true;
                 BasketBallGame.instance.MyData.IsJoinRoomDo = false;
                 // Asks for a room with cnt 8 and type 1 after a failed join.
-                BaskBallNetMessage.Instance.SendMsg("create",
+                BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.create,
                         JsonHelper.Serialize(new Request_CreateRoom()
                         {
                             cnt = 8,
@@ -490,7 +490,7 @@ public class LoginPanelView : BaseView
         // A register sent before the socket is up would be lost, so the send waits for IsCon.
         yield return new WaitUntil(() => BasketBallGame.instance.IsCon == true);
         Debug.LogWarning("Send");
-        BaskBallNetMessage.Instance.SendMsg("register",
+        BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.register,
                  JsonHelper.Serialize(new Request_Regist()
                  { })
                 );
@@ -532,7 +532,7 @@ public class LoginPanelView : BaseView
     IEnumerator DelayForLogin(string userId, string token)
     {
         yield return new WaitForSeconds(0.5f);
-        BaskBallNetMessage.Instance.SendMsg("login",
+        BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.login,
                        JsonHelper.Serialize(new Request_Login()
                        {
                            userId = userId,
@@ -605,7 +605,7 @@ public class LoginPanelView : BaseView
 
 
                     //友盟统计登陆事件
-                    NotificationManager.Notify("UmengHelperEvent_SignIn");
+                    NotificationManager.Notify(GameAgentEvent.SignIn);
                     break;
                 }
             default:
@@ -618,7 +618,7 @@ public class LoginPanelView : BaseView
     }
     private void ShareResponAct(string roomId)
     {
-        BaskBallNetMessage.Instance.SendMsg("join", JsonHelper.Serialize(new Request_JoinRoom() { roomId = roomId, pwd = string.Empty }));
+        BaskBallNetMessage.Instance.SendMsg(NetworkIOEmitType.join, JsonHelper.Serialize(new Request_JoinRoom() { roomId = roomId, pwd = string.Empty }));
 
     }
     private void NetworkRespJoinRoom(string obj)
@@ -638,7 +638,7 @@ public class LoginPanelView : BaseView
         else
         {
             //友盟统计加入房间事件
-            NotificationManager.Notify("UmengHelperEvent_JoinRoom");
+            NotificationManager.Notify(GameAgentEvent.JoinRoom);
 
         }
     }

@@ -45,7 +45,7 @@ public class RoomIconHelper : MonoBehaviour
         Debug.LogError("ThisPlayer.Name-->" + ThisPlayer.Name +"--->"+ ThisPlayer.Status);
         status2.SetActive(ThisPlayer.Status == 2);
         // Status 0 and 1 both show as ready; every other value shows as not ready.
-        statusText.text = (ThisPlayer.Status == 1||ThisPlayer.Status==0)?"已准备":"未准备";
+        statusText.text = (ThisPlayer.Status == Player.ePlayerStatus.Ready||ThisPlayer.Status==0)?"已准备":"未准备";
         isGaming.SetActive(ThisPlayer.Status == 3);
         for (int i = 0; i < 2; i++)
         {

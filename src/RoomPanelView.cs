@@ -46,16 +46,16 @@ public class RoomPanelView : BaseView
         PrepareBtnClick();
         // This echo always sends status "1" for the local user, whatever the toggle above just
         // chose.
-        Singleton<BaskBallNetMessage>.Instance.SendMsg("echo", JsonHelper.Serialize(new Request_Echo() { type = "prepareGame", content = JsonHelper.Serialize(new PrepareGame() { UserID = BasketBallGame.instance.MyData.Self.UserId, status = "1" }) }));
+        Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.echo, JsonHelper.Serialize(new Request_Echo() { type = UserDefinedType.prepareGame, content = JsonHelper.Serialize(new PrepareGame() { UserID = BasketBallGame.instance.MyData.Self.UserId, status = "1" }) }));
     }
     void OtherSendMsgToMe(string obj)
     {
         var echo = JsonHelper.Deserialize<Response_Echo>(obj);
         switch (echo.type)
         {
-            case "PlayerInfo":
+            case UserDefinedType.playerInfo:
                 break;
-            case "changeGamePanel":
+            case UserDefinedType.changeGamePanel:
                 if (echo.content == "0")
                 {
                     var data = BasketBallGame.instance.MyData;
@@ -71,7 +71,7 @@ public class RoomPanelView : BaseView
                     }
                 }
                 break;
-            case "prepareGame":
+            case UserDefinedType.prepareGame:
                 Debug.Log(echo.content);
                 var prepare = JsonHelper.Deserialize<PrepareGame>(echo.content);
                 Debug.Log(prepare);
@@ -96,7 +96,7 @@ public class RoomPanelView : BaseView
         if (resp.status == 0)
         {
             BasketBallGame.instance.MyData.Self.Status = 3;
-            Singleton<BaskBallNetMessage>.Instance.SendMsg("echo_all", JsonHelper.Serialize(new Response_Echo() { type = "changeGamePanel", content = "0" }));
+            Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.echo_all, JsonHelper.Serialize(new Response_Echo() { type = UserDefinedType.changeGamePanel, content = "0" }));
         }
         else
         {
@@ -202,7 +202,7 @@ public class RoomPanelView : BaseView
                     {
                         // Kicks the player by list position, so the seat order must still match
                         // MyData.Other when the button is pressed.
-                        Singleton<BaskBallNetMessage>.Instance.SendMsg("tick", BasketBallGame.instance.MyData.Other[seat].UserId);
+                        Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.tick, BasketBallGame.instance.MyData.Other[seat].UserId);
                         allOtherPlayerRemoveButtonArray[seat].gameObject.SetActive(false);
                     });
             }
@@ -221,7 +221,7 @@ public class RoomPanelView : BaseView
             backBtn.onClick.RemoveAllListeners();
             backBtn.onClick.AddListener(() =>
             {
-                Singleton<BaskBallNetMessage>.Instance.SendMsg("leave", string.Empty);
+                Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.leave, string.Empty);
             });
         }
         GameData data = BasketBallGame.instance.MyData;
@@ -242,7 +242,7 @@ public class RoomPanelView : BaseView
             Debug.Log("data.RoomerID" + data.RoomerID);
             Debug.Log(hOwer.UserId);
             // Status 3 means in a match; any other host status is shown as ready (1).
-            if (hOwer.Status != 3) hOwer.Status = 1;
+            if (hOwer.Status != 3) hOwer.Status = Player.ePlayerStatus.Ready;
             if (hOwer.Status == 3)
             {
                 homeOwner.Find("Contour/Icon/IconImage/Gaming").gameObject.SetActive(true);
@@ -264,7 +264,7 @@ public class RoomPanelView : BaseView
             int hOwerIndex = data.Other.FindIndex(o => { return o.UserId == data.RoomerID; });
             Debug.Log(("hOwer.UserId------------->" + data.Other[hOwerIndex].UserId));
             StartCoroutine(LoadHOwer(hOwerIndex));
-            startBtnText.text = data.Self.Status == 1 ? "取消准备" : "准  备";
+            startBtnText.text = data.Self.Status == Player.ePlayerStatus.Ready ? "取消准备" : "准  备";
         }
         Debug.Log(homeOwner.Find("PlayerName").GetComponent<Text>().text);
         roomNumber.text = BasketBallGame.instance.MyData.Self.RoomId.ToString();
@@ -349,7 +349,7 @@ public class RoomPanelView : BaseView
         string _roomNumber = BasketBallGame.instance.MyData.Self.RoomId;
         Debug.LogWarning(this + "ShareRoom+++_roomNumber" + _roomNumber);
 
-        NotificationManager.Notify("UmengHelperEvent_ShareStart", new ShareData { type = ShareType.Invited });
+        NotificationManager.Notify(GameAgentEvent.ShareStart, new ShareData { type = ShareType.Invited });
 
         SystemInteractor.Inst.Send(new InteractionData()
         {
@@ -390,7 +390,7 @@ public class RoomPanelView : BaseView
         for (int i = 0; i < data.Other.Count; i++)
         {
 
-            if (data.Other[i].Status != 1)
+            if (data.Other[i].Status != Player.ePlayerStatus.Ready)
             {
                 Debug.LogError("玩家" + data.Other[i].UserId + "未准备");
                 StartCoroutine(PlayerNotReady("还有玩家没有准备!"));
@@ -400,7 +400,7 @@ public class RoomPanelView : BaseView
         Debug.Log(this + "--->Send");
         // The server answers through NetworkRespStopJoinRoom, which marks Self as in a match and
         // tells everyone to switch panels.
-        Singleton<BaskBallNetMessage>.Instance.SendMsg("stop_join", string.Empty);
+        Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.stop_join, string.Empty);
 
     }
     /// <summary>
@@ -421,13 +421,13 @@ public class RoomPanelView : BaseView
             return;
         }
         // Switches between 1 (ready) and 2 (not ready).
-        int newStatus = BasketBallGame.instance.MyData.Self.Status == 1 ? 2 : 1;
+        int newStatus = BasketBallGame.instance.MyData.Self.Status == Player.ePlayerStatus.Ready ? 2 : Player.ePlayerStatus.Ready;
         Debug.Log("---status--->" + newStatus);
-        Singleton<BaskBallNetMessage>.Instance.SendMsg("echo", JsonHelper.Serialize(new Request_Echo() { type = "prepareGame", content = JsonHelper.Serialize(new PrepareGame() { UserID = data.Self.UserId, status = newStatus.ToString() }) }));
+        Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.echo, JsonHelper.Serialize(new Request_Echo() { type = UserDefinedType.prepareGame, content = JsonHelper.Serialize(new PrepareGame() { UserID = data.Self.UserId, status = newStatus.ToString() }) }));
         BasketBallGame.instance.MyData.Self.Status = newStatus;
         Debug.Log(this + "------>status" + newStatus);
-        Debug.Log(newStatus == 1);
-        startBtnText.text = newStatus == 1 ? "取消准备" : "准  备";
+        Debug.Log(newStatus == Player.ePlayerStatus.Ready);
+        startBtnText.text = newStatus == Player.ePlayerStatus.Ready ? "取消准备" : "准  备";
         Debug.Log(startBtnText.text);
         UpdateMsg();
     }
@@ -490,7 +490,7 @@ public class RoomPanelView : BaseView
         {
             BasketBallGame.instance.MyData.IsCreatRoomDo = false;
             BasketBallGame.instance.MyData.IsJoinRoomDo = true;
-            Singleton<BaskBallNetMessage>.Instance.SendMsg("join", JsonHelper.Serialize(new Request_JoinRoom { roomId = obj, pwd = string.Empty }));
+            Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.join, JsonHelper.Serialize(new Request_JoinRoom { roomId = obj, pwd = string.Empty }));
         });
     }
 }

@@ -57,7 +57,7 @@ public class SharePanelView : BaseView
     {
         // Leaves the current room before joining the shared one; the join itself follows in
         // NetworkRespLeaveRoom.
-        Singleton<BaskBallNetMessage>.Instance.SendMsg("leave", string.Empty);
+        Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.leave, string.Empty);
     }
 
     /// <summary>
@@ -125,7 +125,7 @@ public class SharePanelView : BaseView
         if (roomJoineResult.status == 0)
         {
             Singleton<ContextManager>.Instance.UIActive(this, false, null);
-            NotificationManager.Notify("UmengHelperEvent_JoinRoom", null);
+            NotificationManager.Notify(GameAgentEvent.JoinRoom, null);
         }
         else
         {

@@ -41,7 +41,7 @@ public class StartPanelView : BaseView
                 // handler reacts.
                 BasketBallGame.instance.MyData.IsCreatRoomDo = true;
                 BasketBallGame.instance.MyData.IsJoinRoomDo = false;
-                Singleton<BaskBallNetMessage>.Instance.SendMsg("create", JsonHelper.Serialize(new Request_CreateRoom()
+                Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.create, JsonHelper.Serialize(new Request_CreateRoom()
                 {
                     cnt = 8,
                     type = 1
@@ -79,7 +79,7 @@ public class StartPanelView : BaseView
                 else
                 {
                     Debug.Log("text--->" + inputRoomNumber.text);
-                    Singleton<BaskBallNetMessage>.Instance.SendMsg("join", JsonHelper.Serialize(new Request_JoinRoom()
+                    Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.join, JsonHelper.Serialize(new Request_JoinRoom()
                     {
                         roomId = inputRoomNumber.text,
                         pwd = string.Empty
@@ -155,7 +155,7 @@ public class StartPanelView : BaseView
 
             Debug.Log(BasketBallGame.instance.MyData.Self.RoomId);
             Debug.Log(roomCreateResult.roomId);
-            NotificationManager.Notify("UmengHelperEvent_CreateRoom", null);
+            NotificationManager.Notify(GameAgentEvent.CreateRoom, null);
         }
         else
         {
@@ -178,7 +178,7 @@ public class StartPanelView : BaseView
             Debug.Log(BasketBallGame.instance.MyData.Self);
             Debug.Log(string.Format("Check, Notification: {0}, {1}", "UmengHelperEvent_JoinRoom", BasketBallGame.instance.IsShare));
 
-            NotificationManager.Notify("UmengHelperEvent_JoinRoom", null);
+            NotificationManager.Notify(GameAgentEvent.JoinRoom, null);
         }
         else
         {
@@ -193,7 +193,7 @@ public class StartPanelView : BaseView
     {
         BasketBallGame.instance.MyData.IsCreatRoomDo = false;
         BasketBallGame.instance.MyData.IsJoinRoomDo = true;
-        Singleton<BaskBallNetMessage>.Instance.SendMsg("join", JsonHelper.Serialize(new Request_JoinRoom()
+        Singleton<BaskBallNetMessage>.Instance.SendMsg(NetworkIOEmitType.join, JsonHelper.Serialize(new Request_JoinRoom()
         {
             roomId = roomId,
             pwd = string.Empty
