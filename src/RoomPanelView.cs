@@ -73,15 +73,15 @@ public class RoomPanelView : BaseView
                 break;
             case UserDefinedType.prepareGame:
                 Debug.Log(echo.content);
-                var prepare = JsonHelper.Deserialize<PrepareGame>(echo.content);
-                Debug.Log(prepare);
-                Debug.Log(prepare.UserID);
-                Debug.Log(prepare.status);
+                var prepareMsg = JsonHelper.Deserialize<PrepareGame>(echo.content);
+                Debug.Log(prepareMsg);
+                Debug.Log(prepareMsg.UserID);
+                Debug.Log(prepareMsg.status);
                 for (int k = 0; k < BasketBallGame.instance.MyData.Other.Count; k++)
                 {
-                    if (BasketBallGame.instance.MyData.Other[k].UserId == prepare.UserID)
+                    if (BasketBallGame.instance.MyData.Other[k].UserId == prepareMsg.UserID)
                     {
-                        BasketBallGame.instance.MyData.Other[k].Status = int.Parse(prepare.status);
+                        BasketBallGame.instance.MyData.Other[k].Status = int.Parse(prepareMsg.status);
                         break;
                     }
                 }

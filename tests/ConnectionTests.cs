@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
-/// <summary>Job 13, the lost connection, against a server stand-in of its own that each test stops and starts again.</summary>
+/// <summary>The lost connection, against a server stand-in of its own that each test stops and starts again.</summary>
 public class ConnectionTests
 {
     const string L = "Canvas/LoginPanelMulti(Clone)";

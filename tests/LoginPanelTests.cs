@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 5 and 6: the login panel, its settings, level mode and skins.</summary>
+/// <summary>The login panel, its settings, level mode and skins.</summary>
 public class LoginPanelTests
 {
     const string P = "Canvas/LoginPanelMulti(Clone)";
@@ -43,7 +43,6 @@ public class LoginPanelTests
         return new[] { "touch " + G + "/Player " + G + "/" + hoop + "/CircleUp/ColliderUp", "touch " + G + "/Player " + G + "/" + hoop + "/CircleUp/ColliderDown" };
     }
 
-    // Job 1
     [Fact]
     public void StartShowsSavedScoresLanguageAndSkinThenSignsSavedPlayerInAgain()
     {
@@ -67,7 +66,6 @@ public class LoginPanelTests
         }
     }
 
-    // Job 2
     [Fact]
     public void SettingsSwitchSoundVibrationAndLanguageAndKeepThemAfterRestart()
     {
@@ -95,7 +93,6 @@ public class LoginPanelTests
         }
     }
 
-    // Job 5
     [Fact]
     public void LevelOneIsPlayedToItsWinAndAMissedHoopOffersRetry()
     {
@@ -118,7 +115,6 @@ public class LoginPanelTests
         }
     }
 
-    // Job 6
     [Fact]
     public void SkinsShowTabsLocksAndProgressAndThePickedBallIsPlayedAndKept()
     {

@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 using Quobject.SocketIoClientDotNet.Client;
 using Xunit;
 
-/// <summary>Jobs 10 and 12: online matches and invitation links, on two starts against the server stand-in.</summary>
+/// <summary>Online matches and invitation links, on two starts against the server stand-in.</summary>
 public class MatchTests
 {
     const string L = "Canvas/LoginPanelMulti(Clone)";

@@ -6,7 +6,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 7, 8, 9, 11 and 16 (with job 14's events): sign-in, lobby, room and leaderboard against the server stand-in.</summary>
+/// <summary>Sign-in, lobby, room, leaderboard and iOS, with their analytics events, against the server stand-in.</summary>
 public class OnlineTests
 {
     const string L = "Canvas/LoginPanelMulti(Clone)";
@@ -199,7 +199,7 @@ public class OnlineTests
         }
     }
 
-    // Rules and error paths under the jobs above.
+    // Rules and error paths under the tests above.
 
     [Theory]
     [InlineData("Android")]
