@@ -28,8 +28,8 @@ public class Enemy : MonoBehaviour, IBeHit
     private float tempDir;
     public bool IsMove { get; set; }
     /// <summary>
-    /// Called on a pass through the hoop. onScoreChanged receives the new local total, onCombo the combo count,
-    /// and onCombo is only called for combos above 1.
+    /// Called on a pass through the hoop. onScoreChanged receives the new local total, onCombo the
+    /// combo count, and onCombo is only called for combos above 1.
     /// </summary>
     public void CircleBeHit(System.Action<int> onScoreChanged, System.Action<int> onCombo)
     {
