@@ -88,14 +88,8 @@ public sealed class Game : IDisposable
     /// <summary>The tree `show PATH` prints, once every command sent before it has run.</summary>
     public string Show(string path = "")
     {
-        return Cut(Answer("show " + path), path);
-    }
-
-    /// <summary>What the start has printed since the last answer, up to the command's own output.</summary>
-    public string Answer(string command)
-    {
         var mark = "~mark" + (++marks);
-        Do(command, "show " + mark);
+        Do("show " + path, "show " + mark);
         var text = new StringBuilder();
         var deadline = DateTime.Now.AddSeconds(60);
         var read = 0;
@@ -107,8 +101,7 @@ public sealed class Game : IDisposable
                 {
                     if (output[read].StartsWith("! ") && output[read].Contains(mark))
                     {
-                        output.Clear();
-                        return text.ToString();
+                        return Cut(text.ToString(), path);
                     }
                     if (output[read] != "# show " + mark)
                     {
@@ -118,11 +111,15 @@ public sealed class Game : IDisposable
             }
             Thread.Sleep(20);
         }
-        throw new TimeoutException("no answer to " + command + "\n" + Log);
+        throw new TimeoutException("no answer to show " + path + "\n" + Log);
     }
 
-    static string Cut(string text, string path)
+    string Cut(string text, string path)
     {
+        lock (output)
+        {
+            output.Clear();
+        }
         var at = text.LastIndexOf(("# show " + path).TrimEnd() + Environment.NewLine);
         return at < 0 ? text : text.Substring(at);
     }

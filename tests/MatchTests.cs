@@ -220,7 +220,8 @@ public class MatchTests
             {
                 guest.WaitFor("Canvas", "StartPanel(Clone)");
                 guest.Do(Push("000000"));
-                guest.WaitFor(S + "/Prepare", "房间不存在");
+                guest.WaitLog("roomJoineResult.status425");
+                Assert.Contains("房间不存在", guest.Show(S + "/Prepare"));
                 data = guest.DataDir;
             }
             using (var guest = new Game("t4-relink-guest", data))

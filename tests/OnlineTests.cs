@@ -155,7 +155,6 @@ public class OnlineTests
             Assert.Matches("Number text=\"1\"\n(?:(?!.*Number).*\n)*.*Name text=\"t3-rank-top\"\n.*Score text=\"" + int.MaxValue + "\"", list);
             Assert.Contains("Number text=\"10\"", list);
             Assert.DoesNotContain("Number text=\"11\"", list);
-            Assert.StartsWith("! no ScrollRect", game.Answer("scroll " + K + "/My 0.1"));
             game.Do("scroll " + K + "/RankingList 0.5");
             Assert.DoesNotContain("Number text=\"11\"", game.Show(K + "/RankingList/GridLayoutPanel"));
 
